@@ -1006,6 +1006,13 @@ namespace NikoshConverter
                             System.Diagnostics.Process.Start(fileName);
                         }
                         break;
+                    case ".ods":
+                        Globals.Book.Save(fileName, FileFormatType.ODS);
+                        if (chk_openxls.Checked)
+                        {
+                            System.Diagnostics.Process.Start(fileName);
+                        }
+                        break;
                     case ".ppt":
                         Globals.Slide.Write(fileName);
                         if (chk_openppt.Checked)
@@ -1082,6 +1089,18 @@ namespace NikoshConverter
                 }
         }
 
+
+        /// <summary>
+        /// Writes the converted presentation beside the input as name_Unicode.ppt, as
+        /// SaveDocument_Multiple does for Word.
+        /// </summary>
+        private void SaveDocument_ppt(string file)
+        {
+            if (Path.GetExtension(file) == ".ppt")
+            {
+                Globals.Slide.Write(file.Substring(0, file.LastIndexOf(".")) + "_Unicode.ppt");
+            }
+        }
     }
     #endregion Save Document
 }

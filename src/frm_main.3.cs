@@ -377,7 +377,123 @@ namespace NikoshConverter
 			}
 		}
 
+		/// <summary>
+		/// The index of fontname in the presentation's fonts; the font is added when missing.
+		/// </summary>
+		private int GetFontId(Aspose.Slides.Presentation presentation, string fontname)
+		{
+			for (int i = 0; i < presentation.Fonts.Count; i++)
+			{
+				if (presentation.Fonts[i].FontName == fontname)
+				{
+					return i;
+				}
+			}
+			presentation.Fonts.Add(new FontEntity(fontname));
+			return presentation.Fonts.Count - 1;
+		}
+
 		#endregion Convert Powerpoint
+
+		#region Convert Excel
+
+		/// <summary>
+		/// Converts every text cell in a recognized legacy font, then saves like convertdoc: a
+		/// non-blank outputfile is the name to save under, and "selection" saves beside the input
+		/// as name_Unicode. With rdo_convods the named file is an OpenDocument spreadsheet.
+		/// </summary>
+		private void convertexcel(string inputfile, string outputfile)
+		{
+			Aspose.Cells.Workbook book = null;
+
+			try
+			{
+				book = new Aspose.Cells.Workbook(inputfile);
+			}
+			catch (Exception ex)
+			{
+				msg = "Could not open file. Probably file is already open. " + ex.Message;
+				if (btn_convertbatch.Enabled)
+				{
+					MessageBox.Show(msg);
+				}
+				errlog += msg + "  FilePath : " + inputfile + "\r\n";
+				return;
+			}
+
+			try
+			{
+				Globals.Book = book;
+
+				string outputfontname = btn_convertbatch.Enabled ? cmb_outputfontspread.Text : cmb_outputfontbatch.Text;
+
+				int sheet_count = book.Worksheets.Count;
+				status_pbarconv.Minimum = 0;
+				status_pbarconv.Value = 0;
+				status_pbarconv.Maximum = sheet_count;
+				status_pbarconv.Step = 1;
+
+				DateTime start = DateTime.Now;
+
+				status_txt.Text = "Converting";
+				Application.DoEvents();
+
+				foreach (Aspose.Cells.Worksheet sheet in book.Worksheets)
+				{
+					foreach (Aspose.Cells.Cell cell in sheet.Cells)
+					{
+						Aspose.Cells.Style style = cell.GetStyle();
+						if (cell.Type == Aspose.Cells.CellValueType.IsString && checkifbanglafont(style.Font.Name))
+						{
+							string current_fontname = (string) fontnames[style.Font.Name.ToLower()];
+
+							cell.PutValue(convert_to_bangla(cell.StringValue,
+								(Hashtable) conversion_list_ansi[current_fontname],
+								(Hashtable) conversion_list_unicode[current_fontname],
+								(Hashtable) conversion_list_ansi_charmap[current_fontname],
+								(Hashtable) conversion_list_unicode_charmap[current_fontname],
+								(Hashtable) conversion_list_prefix[current_fontname],
+								(Hashtable) conversion_list_postfix[current_fontname],
+								(ArrayList) conversion_find_occurance[current_fontname],
+								0));
+
+							style.Font.Name = outputfontname;
+							cell.SetStyle(style);
+						}
+					}
+					status_pbarconv.PerformStep();
+					status_progpercent.Text =((int)(((float)status_pbarconv.Value/(float)sheet_count)*100)).ToString()+"%";
+					Application.DoEvents();
+				}
+
+				TimeSpan duration = DateTime.Now - start;
+				string time_taken = "Conv Time: " + duration.Minutes + " mins " + duration.Seconds + " secs";
+
+				if (outputfile.Trim() != "")
+				{
+					autosavename = outputfile.Trim();
+				}
+				if (outputfile.Trim() == "selection")
+				{
+					autosavename = Path.Combine(Path.GetDirectoryName(inputfile), Path.GetFileNameWithoutExtension(inputfile) + "_Unicode" + Path.GetExtension(inputfile));
+				}
+				if (rdo_convods.Checked && autosavename.Trim() != "")
+				{
+					autosavename = Path.ChangeExtension(autosavename, ".ods");
+				}
+
+				SaveDocument();
+				no_converted++;
+
+				status_txt.Text = time_taken;
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message.ToString());
+			}
+		}
+
+		#endregion Convert Excel
 
 		private void tabPage1_Click(object sender, System.EventArgs e)
 		{
@@ -441,6 +557,94 @@ namespace NikoshConverter
 			{
 				MessageBox.Show(ex.Message.ToString());
 			}
+		}
+
+		private void btn_browsefolderi_Click(object sender, System.EventArgs e)
+		{
+			FolderBrowserDialog folderdlg = new FolderBrowserDialog();
+			if (folderdlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+			{
+				txt_docpathi.Text = folderdlg.SelectedPath;
+			}
+		}
+
+		private void btn_browsefoldero_Click(object sender, System.EventArgs e)
+		{
+			FolderBrowserDialog folderdlg = new FolderBrowserDialog();
+			if (folderdlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+			{
+				txt_docpatho.Text = folderdlg.SelectedPath;
+			}
+		}
+
+		/// <summary>
+		/// Converts the ticked kinds of file in the input folder into the output folder under their
+		/// own names, or every file of the selection list beside itself as name_Unicode. The
+		/// disabled button tells the converters that a batch runs: they ask nothing and log errors.
+		/// </summary>
+		private void btn_convertbatch_Click(object sender, System.EventArgs e)
+		{
+			try
+			{
+				bool folder = rdb_batchfolder.Checked;
+				ArrayList files = new ArrayList();
+				if (folder)
+				{
+					if (txt_docpathi.Text.Trim() == "" || txt_docpatho.Text.Trim() == "")
+					{
+						MessageBox.Show("You must select the input and output folders.");
+						return;
+					}
+					files.AddRange(Directory.GetFiles(txt_docpathi.Text.Trim()));
+				}
+				else
+				{
+					if (listBoxBatchMultipleFile.Items.Count == 0)
+					{
+						MessageBox.Show("You must add files to the list.");
+						return;
+					}
+					files.AddRange(listBoxBatchMultipleFile.Items);
+				}
+
+				count_file = 0;
+				errlog = "";
+				btn_convertbatch.Enabled = false;
+
+				foreach (string file in files)
+				{
+					string ext = Path.GetExtension(file);
+					string output = folder ? Path.Combine(txt_docpatho.Text.Trim(), Path.GetFileName(file)) : "selection";
+					if ((ext == ".doc" || ext == ".docx") && (chk_convbatchword.Checked || !folder))
+					{
+						convertdoc(file, output);
+					}
+					else if ((ext == ".xls" || ext == ".xlsx") && (chk_convbatchexcel.Checked || !folder))
+					{
+						convertexcel(file, output);
+					}
+					else if (ext == ".ppt" && (chk_convbatchppt.Checked || !folder))
+					{
+						convertppt(file, output);
+					}
+					else
+					{
+						continue;
+					}
+					count_file++;
+				}
+
+				btn_convertbatch.Enabled = true;
+				autosavename = "";
+				MessageBox.Show(count_file + " file(s) converted." + (errlog == "" ? "" : "\r\n" + errlog));
+			}
+			catch (Exception ex)
+			{
+				btn_convertbatch.Enabled = true;
+				autosavename = "";
+				MessageBox.Show(ex.Message.ToString());
+			}
+			tmr_clearstat.Enabled = true;
 		}
 
 		private void btn_removelistbatchfile_Click(object sender, System.EventArgs e)
@@ -723,11 +927,11 @@ namespace NikoshConverter
 					return;
 				}
 			
-				btn_convert.Enabled = false;
+				btn_convertexcel.Enabled = false;
 
 				convertexcel(txt_excelpath.Text.Trim(),"");
 					
-				btn_convert.Enabled = true;
+				btn_convertexcel.Enabled = true;
 
 				tmr_clearstat.Enabled = true;
 			}
@@ -737,6 +941,54 @@ namespace NikoshConverter
 			}
 		}
 		
+		private void btn_browseppt_Click(object sender, System.EventArgs e)
+		{
+			try
+			{
+				OpenFileDialog opnfiledlg = new OpenFileDialog();
+
+				opnfiledlg.Title = "Choose your MS PowerPoint File";
+
+				opnfiledlg.InitialDirectory = Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
+				opnfiledlg.Filter = "MS PowerPoint (*.ppt)|*.ppt|All files (*.*)|*.*" ;
+				opnfiledlg.FilterIndex = 1 ;
+				opnfiledlg.RestoreDirectory = true ;
+
+				if(opnfiledlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+				{
+					txt_pptpath.Text = opnfiledlg.FileName;
+				}
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message.ToString());
+			}
+		}
+
+		private void btn_convertppt_Click(object sender, System.EventArgs e)
+		{
+			try
+			{
+				if (txt_pptpath.Text.Trim()=="")
+				{
+					MessageBox.Show("You must select a valid powerpoint document file.");
+					return;
+				}
+
+				btn_convertppt.Enabled = false;
+
+				convertppt(txt_pptpath.Text.Trim(),"");
+
+				btn_convertppt.Enabled = true;
+
+				tmr_clearstat.Enabled = true;
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message.ToString());
+			}
+		}
+
 		private void listBoxBatchMultipleFile_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
 		{
 			try

@@ -207,18 +207,22 @@ namespace NikoshConverter
             this.status_progpercent.TextAlign = ContentAlignment.MiddleRight;
             this.imageList1.ImageStream = (ImageListStreamer) resources.GetObject("imageList1.ImageStream");
             this.imageList1.TransparentColor = Color.Transparent;
-            this.imageList1.Images.SetKeyName(0, "document1111.png");
-            this.imageList1.Images.SetKeyName(1, "Batch.png");
-            this.imageList1.Images.SetKeyName(2, "Spread Sheet.png");
-            this.imageList1.Images.SetKeyName(3, "Slide.png");
-            this.imageList1.Images.SetKeyName(4, "text1111.png");
-            this.imageList1.Images.SetKeyName(5, "document1111.png");
-            this.imageList1.Images.SetKeyName(6, "Spread Sheet_red.png");
-            this.imageList1.Images.SetKeyName(7, "Slide_red.png");
-            this.imageList1.Images.SetKeyName(8, "text_red.png");
-            this.imageList1.Images.SetKeyName(9, "Batch_red.png");
-            this.imageList1.Images.SetKeyName(10, "accessdb.png");
-            this.imageList1.Images.SetKeyName(11, "mysql.png");
+            // The tab images are not in the resources: the list stays empty, with no keys to name.
+            if (this.imageList1.Images.Count > 0)
+            {
+                this.imageList1.Images.SetKeyName(0, "document1111.png");
+                this.imageList1.Images.SetKeyName(1, "Batch.png");
+                this.imageList1.Images.SetKeyName(2, "Spread Sheet.png");
+                this.imageList1.Images.SetKeyName(3, "Slide.png");
+                this.imageList1.Images.SetKeyName(4, "text1111.png");
+                this.imageList1.Images.SetKeyName(5, "document1111.png");
+                this.imageList1.Images.SetKeyName(6, "Spread Sheet_red.png");
+                this.imageList1.Images.SetKeyName(7, "Slide_red.png");
+                this.imageList1.Images.SetKeyName(8, "text_red.png");
+                this.imageList1.Images.SetKeyName(9, "Batch_red.png");
+                this.imageList1.Images.SetKeyName(10, "accessdb.png");
+                this.imageList1.Images.SetKeyName(11, "mysql.png");
+            }
             this.chk_convbatchtxt.Checked = true;
             this.chk_convbatchtxt.CheckState = CheckState.Checked;
             this.chk_convbatchtxt.Location = new Point(0x4e, 0x18a);

@@ -516,5 +516,66 @@ namespace NikoshConverter
             // after the early return.
             tmr_clearstat.Enabled = true;
         }
+
+        private void tmr_clearstat_Tick(object sender, EventArgs e)
+        {
+            status_txt.Text = "Idle";
+            status_pbarconv.Value = 0;
+            status_progpercent.Text = "0%";
+            tmr_clearstat.Enabled = false;
+        }
+
+        private void rdbSingle_CheckedChanged(object sender, EventArgs e)
+        {
+            grpSingle.Visible = rdbSingle.Checked;
+            grpMultiple.Visible = !rdbSingle.Checked;
+        }
+
+        private void btnAddFile_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                OpenFileDialog file1 = new OpenFileDialog();
+                file1.Title = "Choose your MS Word Document File";
+                file1.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+                file1.Filter = "MS Word Doc (*.doc,docx)|*.doc;*.docx|All files (*.*)|*.*";
+                file1.RestoreDirectory = true;
+                file1.Multiselect = true;
+                if (file1.ShowDialog() == DialogResult.OK)
+                {
+                    listBoxMultipleFile.Items.AddRange(file1.FileNames);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message.ToString());
+            }
+        }
+
+        private void listBoxMultipleFile_DragDrop(object sender, DragEventArgs e)
+        {
+            try
+            {
+                // Only Word files are taken, since this list is converted by convertdoc.
+                foreach (string path in (string[])e.Data.GetData(DataFormats.FileDrop))
+                {
+                    string extension = Path.GetExtension(path);
+                    if (File.Exists(path) && (extension == ".doc" || extension == ".docx"))
+                    {
+                        listBoxMultipleFile.Items.Add(path);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message.ToString());
+            }
+        }
+
+        private void listBoxMultipleFile_DragEnter(object sender, DragEventArgs e)
+        {
+            if (e.Data.GetDataPresent(DataFormats.FileDrop, false))
+                e.Effect = DragDropEffects.All;
+        }
 	}
 }
