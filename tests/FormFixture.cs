@@ -71,6 +71,11 @@ namespace NikoshConverter.Tests
             return (T)typeof(frm_main).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
         }
 
+        public void Set(string field, object value)
+        {
+            typeof(frm_main).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Form, value);
+        }
+
         public object Call(string method, params object[] args)
         {
             foreach (MethodInfo m in typeof(frm_main).GetMethods(BindingFlags.NonPublic | BindingFlags.Instance))
