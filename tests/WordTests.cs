@@ -27,9 +27,9 @@ namespace NikoshConverter.Tests
         /// <summary>
         /// A .docx with a Bijoy paragraph that ends in an English run, and a numbered Bijoy list item.
         /// </summary>
-        private static string MakeDocx(string bijoy)
+        internal static string MakeDocx(string bijoy, string folder)
         {
-            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".docx");
+            string path = Path.Combine(folder, Path.GetRandomFileName() + ".docx");
             using (WordprocessingDocument doc = WordprocessingDocument.Create(path, WordprocessingDocumentType.Document))
             {
                 MainDocumentPart main = doc.AddMainDocumentPart();
@@ -59,7 +59,7 @@ namespace NikoshConverter.Tests
         [Fact]
         public void WordFileConvertsIntoTheOutputFont()
         {
-            string output = Convert(MakeDocx("Avgvi †mvbvi evsjv"), Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".docx"));
+            string output = Convert(MakeDocx("Avgvi †mvbvi evsjv", Path.GetTempPath()), Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".docx"));
             using (WordprocessingDocument doc = WordprocessingDocument.Open(output, false))
             {
                 W.Run[] runs = doc.MainDocumentPart.Document.Body.Descendants<W.Run>().ToArray();
@@ -74,7 +74,7 @@ namespace NikoshConverter.Tests
         public void UnconvertedCharacterIsShadedInThePickedColour()
         {
             app.Run(() => app.Get<ColorComboTestApp.ColorComboBox>("select_highlightclr").SelectedColor = Color.Red);
-            string output = Convert(MakeDocx("Kv¢Kv"), Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".docx"));
+            string output = Convert(MakeDocx("Kv¢Kv", Path.GetTempPath()), Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".docx"));
             using (WordprocessingDocument doc = WordprocessingDocument.Open(output, false))
             {
                 W.Run[] runs = doc.MainDocumentPart.Document.Body.Descendants<W.Run>().ToArray();
