@@ -19,6 +19,8 @@ namespace NikoshConverter.Tests
     {
         public frm_main Form;
         public readonly List<string> Messages = new List<string>();
+        // The file that the next open or save dialog picks.
+        public string Answer;
 
         public FormFixture()
         {
@@ -50,6 +52,13 @@ namespace NikoshConverter.Tests
                     lock (Messages)
                         Messages.Add(text == null ? f.Text : (string)text.GetValue(f));
                     f.Close();
+                }
+                else if (f.GetType().Name == "DialogForm" && Answer != null)
+                {
+                    List<Control> controls = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<Control>(f.Controls));
+                    System.Linq.Enumerable.First(System.Linq.Enumerable.OfType<ComboBox>(controls), c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = Answer;
+                    Answer = null;
+                    System.Linq.Enumerable.First(System.Linq.Enumerable.OfType<Button>(controls), b => b.Text == "Open" || b.Text == "Save").PerformClick();
                 }
             }
         }

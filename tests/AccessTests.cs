@@ -1,0 +1,91 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Mono.Data.Sqlite;
+using Xunit;
+
+namespace NikoshConverter.Tests
+{
+    [Collection("form")]
+    public class AccessTests
+    {
+        private readonly FormFixture app;
+
+        public AccessTests(FormFixture app)
+        {
+            this.app = app;
+        }
+
+        private static List<string> Query(string mdb, string sql)
+        {
+            List<string> rows = new List<string>();
+            using (SqliteConnection conn = new SqliteConnection("Data Source=" + mdb))
+            {
+                conn.Open();
+                using (SqliteDataReader r = new SqliteCommand(sql, conn).ExecuteReader())
+                    while (r.Read())
+                        rows.Add(string.Join("|", Enumerable.Range(0, r.FieldCount).Select(i => r.GetName(i) + "=" + r.GetValue(i))));
+            }
+            return rows;
+        }
+
+        /// <summary>
+        /// A stand-in Access database: a table with a primary key and one without, with Bijoy text
+        /// columns and a number column; the tab shows it in the tree.
+        /// </summary>
+        private string Load()
+        {
+            string mdb = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".mdb");
+            Query(mdb, "CREATE TABLE people (id INTEGER PRIMARY KEY, name TEXT(20), city TEXT, age INTEGER);" +
+                "INSERT INTO people VALUES (1, 'Avgvi †mvbvi evsjv', 'evsjv‡`k', 30);" +
+                "CREATE TABLE notes (body TEXT, n INTEGER); INSERT INTO notes VALUES ('wk¶v', 7); INSERT INTO notes VALUES ('Kg©x', 8)");
+            app.Run(() =>
+            {
+                app.Get<TreeView>("tree_db").Nodes.Clear();
+                app.Answer = mdb;
+                app.Call("btn_browsemdb_Click", null, null);
+            });
+            return mdb;
+        }
+
+        private List<string> Convert(params string[] columns)
+        {
+            return app.Run(() =>
+            {
+                foreach (TreeNode table in app.Get<TreeView>("tree_db").Nodes)
+                    foreach (TreeNode column in table.Nodes)
+                        column.Checked = columns.Contains(column.Text);
+                app.Get<ComboBox>("cmbFontNamedb").Text = "SutonnyMJ";
+                app.Get<CheckBox>("chk_opendb").Checked = false;
+                app.Call("btn_convertaccess_Click", null, null);
+            });
+        }
+
+        [Fact]
+        public void TickedColumnsConvertInTheCopy()
+        {
+            string mdb = Load();
+            app.Run(() => Assert.Equal(new[] { "notes: body n", "people: name city age" },
+                app.Get<TreeView>("tree_db").Nodes.Cast<TreeNode>().Select(t => t.Text + ": " + string.Join(" ", t.Nodes.Cast<TreeNode>().Select(c => c.Text)))));
+            Assert.Empty(Convert("name", "city", "body").Where(m => m != null));
+
+            string copy = Path.ChangeExtension(mdb, null) + "_U.mdb";
+            Assert.Equal(new[] { "id=1|name=আমার সোনার বাংলা|city=বাংলাদেশ|age=30" }, Query(copy, "SELECT * FROM people"));
+            Assert.Equal(new[] { "body=শিক্ষা|n=7", "body=কর্মী|n=8" }, Query(copy, "SELECT * FROM notes"));
+            Assert.Equal(new[] { "body=wk¶v|n=7", "body=Kg©x|n=8" }, Query(mdb, "SELECT * FROM notes"));
+        }
+
+        [Fact]
+        public void NothingTickedOrNotAnMdbGivesItsMessage()
+        {
+            string mdb = Load();
+            Assert.Contains("Please select atleast one column for conversion", Convert());
+            Assert.Contains("Not a valid db", app.Run(() =>
+            {
+                app.Get<TextBox>("txt_mdbpath").Text = Path.ChangeExtension(mdb, ".txt");
+                app.Call("btn_convertaccess_Click", null, null);
+            }));
+        }
+    }
+}
