@@ -68,7 +68,7 @@ namespace NikoshConverter.Tests
             string mdb = Load();
             app.Run(() => Assert.Equal(new[] { "notes: body n", "people: name city age" },
                 app.Get<TreeView>("tree_db").Nodes.Cast<TreeNode>().Select(t => t.Text + ": " + string.Join(" ", t.Nodes.Cast<TreeNode>().Select(c => c.Text)))));
-            Assert.Empty(Convert("name", "city", "body").Where(m => m != null));
+            Assert.Empty(Convert("name", "city", "body"));
 
             string copy = Path.ChangeExtension(mdb, null) + "_U.mdb";
             Assert.Equal(new[] { "id=1|name=আমার সোনার বাংলা|city=বাংলাদেশ|age=30" }, Query(copy, "SELECT * FROM people"));
