@@ -1089,7 +1089,6 @@ namespace NikoshConverter
                 }
         }
 
-
         /// <summary>
         /// Writes the converted presentation beside the input as name_Unicode.ppt, as
         /// SaveDocument_Multiple does for Word.
