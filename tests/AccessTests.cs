@@ -53,9 +53,7 @@ namespace NikoshConverter.Tests
         {
             return app.Run(() =>
             {
-                foreach (TreeNode table in app.Get<TreeView>("tree_db").Nodes)
-                    foreach (TreeNode column in table.Nodes)
-                        column.Checked = columns.Contains(column.Text);
+                FormFixture.Tick(app.Get<TreeView>("tree_db"), columns);
                 app.Get<ComboBox>("cmbFontNamedb").Text = "SutonnyMJ";
                 app.Get<CheckBox>("chk_opendb").Checked = false;
                 app.Call("btn_convertaccess_Click", null, null);
@@ -67,7 +65,7 @@ namespace NikoshConverter.Tests
         {
             string mdb = Load();
             app.Run(() => Assert.Equal(new[] { "notes: body n", "people: name city age" },
-                app.Get<TreeView>("tree_db").Nodes.Cast<TreeNode>().Select(t => t.Text + ": " + string.Join(" ", t.Nodes.Cast<TreeNode>().Select(c => c.Text)))));
+                FormFixture.Listing(app.Get<TreeView>("tree_db"))));
             Assert.Empty(Convert("name", "city", "body"));
 
             string copy = Path.ChangeExtension(mdb, null) + "_U.mdb";

@@ -93,6 +93,25 @@ namespace NikoshConverter.Tests
             throw new MissingMethodException(method);
         }
 
+        /// <summary>
+        /// Ticks the named columns of a database tree and unticks the others.
+        /// </summary>
+        public static void Tick(TreeView tree, string[] columns)
+        {
+            foreach (TreeNode table in tree.Nodes)
+                foreach (TreeNode column in table.Nodes)
+                    column.Checked = System.Array.IndexOf(columns, column.Text) >= 0;
+        }
+
+        /// <summary>
+        /// Each table of a database tree as "table: column column".
+        /// </summary>
+        public static IEnumerable<string> Listing(TreeView tree)
+        {
+            foreach (TreeNode table in tree.Nodes)
+                yield return table.Text + ": " + string.Join(" ", System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<TreeNode>(table.Nodes), c => c.Text));
+        }
+
         public void Dispose()
         {
             Form.Invoke((MethodInvoker)(() => Form.Close()));

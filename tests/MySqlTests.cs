@@ -70,9 +70,7 @@ namespace NikoshConverter.Tests
         {
             return app.Run(() =>
             {
-                foreach (TreeNode table in app.Get<TreeView>("tree_mysql").Nodes)
-                    foreach (TreeNode column in table.Nodes)
-                        column.Checked = columns.Contains(column.Text);
+                FormFixture.Tick(app.Get<TreeView>("tree_mysql"), columns);
                 app.Get<ComboBox>("cmbFontNamemysql").Text = "SutonnyMJ";
                 app.Call("btn_convertmysql_Click", null, null);
             });
@@ -83,7 +81,7 @@ namespace NikoshConverter.Tests
         {
             string db = Load();
             app.Run(() => Assert.Equal(new[] { "notes: body n", "people: name city age" },
-                app.Get<TreeView>("tree_mysql").Nodes.Cast<TreeNode>().Select(t => t.Text + ": " + string.Join(" ", t.Nodes.Cast<TreeNode>().Select(c => c.Text)))));
+                FormFixture.Listing(app.Get<TreeView>("tree_mysql"))));
             Assert.Equal(new[] { "Conversion Complete!" }, Convert("name", "city", "body"));
 
             Assert.Equal(new[] { "1|আমার সোনার বাংলা|বাংলাদেশ|30" }, Query(db, "SELECT * FROM people"));
