@@ -65,7 +65,7 @@ namespace NikoshConverter.Tests
             Assert.Contains("3 file(s) converted.", Batch(true, input, output, true, true, true));
             Assert.Equal("বাংলাদেশ", WordText(Path.Combine(output, Path.GetFileName(files[0]))));
             Assert.Equal("আমার সোনার বাংলা", ExcelText(Path.Combine(output, Path.GetFileName(files[1]))));
-            Assert.Contains("বাংলাদেশ/Nikosh", PowerPointTests.Runs(Path.Combine(output, Path.GetFileName(files[2]))));
+            Assert.Contains("বাংলাদেশ/Nikosh", PowerPointTests.Paragraphs(Path.Combine(output, Path.GetFileName(files[2]))));
 
             Batch(true, input, wordOnly, true, false, false);
             Assert.Equal(new[] { Path.GetFileName(files[0]) }, Directory.GetFiles(wordOnly).Select(Path.GetFileName));
@@ -85,7 +85,7 @@ namespace NikoshConverter.Tests
             string[] converted = files.Select(f => Path.Combine(Path.GetDirectoryName(f), Path.GetFileNameWithoutExtension(f) + "_Unicode" + Path.GetExtension(f))).ToArray();
             Assert.Equal("বাংলাদেশ", WordText(converted[0]));
             Assert.Equal("আমার সোনার বাংলা", ExcelText(converted[1]));
-            Assert.Contains("বাংলাদেশ/Nikosh", PowerPointTests.Runs(converted[2]));
+            Assert.Contains("বাংলাদেশ/Nikosh", PowerPointTests.Paragraphs(converted[2]));
         }
 
         [Fact]

@@ -28,10 +28,11 @@ namespace NikoshConverter.Tests
  <office:body><office:presentation><draw:page draw:name='one' draw:master-page-name='M' presentation:presentation-page-layout-name='T'>
   <draw:frame presentation:style-name='P' draw:layer='layout' presentation:class='title' svg:x='1cm' svg:y='1cm' svg:width='20cm' svg:height='2cm'><draw:text-box><text:p><text:span text:style-name='B'>Avgvi †mvbvi evsjv</text:span></text:p></draw:text-box></draw:frame>
   <draw:frame svg:x='1cm' svg:y='4cm' svg:width='10cm' svg:height='2cm'><draw:text-box><text:p><text:span text:style-name='B'>evsjv‡`k</text:span></text:p></draw:text-box></draw:frame>
+  <draw:frame svg:x='12cm' svg:y='7cm' svg:width='8cm' svg:height='2cm'><draw:text-box><text:p><text:span text:style-name='B'>‡`L‡Qv wK GKB AvKvk?</text:span></text:p></draw:text-box></draw:frame>
   <draw:frame svg:x='1cm' svg:y='7cm' svg:width='10cm' svg:height='2cm'><draw:text-box><text:p><text:span text:style-name='E'>Hello</text:span></text:p></draw:text-box></draw:frame>
   <draw:frame svg:x='12cm' svg:y='4cm' svg:width='8cm' svg:height='2cm'><table:table><table:table-column/><table:table-row><table:table-cell><text:p><text:span text:style-name='B'>wk¶v</text:span></text:p></table:table-cell></table:table-row></table:table></draw:frame>
   <draw:g>
-   <draw:frame svg:x='1cm' svg:y='10cm' svg:width='8cm' svg:height='2cm'><draw:text-box><text:p><text:span text:style-name='B'>Kg©x</text:span></text:p></draw:text-box></draw:frame>
+   <draw:frame svg:x='1cm' svg:y='10cm' svg:width='8cm' svg:height='2cm'><draw:text-box><text:p><text:span text:style-name='B'>‡gŠjfx</text:span></text:p></draw:text-box></draw:frame>
    <draw:frame svg:x='10cm' svg:y='10cm' svg:width='8cm' svg:height='2cm'><draw:text-box><text:p><text:span text:style-name='B'>Pvu`</text:span></text:p></draw:text-box></draw:frame>
   </draw:g>
  </draw:page></office:presentation></office:body></office:document>";
@@ -62,13 +63,14 @@ namespace NikoshConverter.Tests
         }
 
         /// <summary>
-        /// Each text run of the presentation with its Latin typeface.
+        /// Each paragraph of the presentation that holds text, with the Latin typefaces of its runs
+        /// (LibreOffice may split a run where the script changes).
         /// </summary>
-        internal static List<string> Runs(string ppt)
+        internal static List<string> Paragraphs(string ppt)
         {
             using (PresentationDocument doc = PresentationDocument.Open(Office(ppt, "pptx"), false))
-                return doc.PresentationPart.SlideParts.SelectMany(s => s.Slide.Descendants<A.Run>())
-                    .Select(r => r.Text.Text + "/" + r.RunProperties.GetFirstChild<A.LatinFont>().Typeface.Value).ToList();
+                return doc.PresentationPart.SlideParts.SelectMany(s => s.Slide.Descendants<A.Paragraph>()).Where(p => p.Elements<A.Run>().Any())
+                    .Select(p => p.InnerText + "/" + string.Join(",", p.Elements<A.Run>().Select(r => r.RunProperties.GetFirstChild<A.LatinFont>().Typeface.Value).Distinct())).ToList();
         }
 
         [Fact]
@@ -82,11 +84,11 @@ namespace NikoshConverter.Tests
                 app.Call("convertppt", MakePpt(Path.GetTempPath()), output);
                 app.Set("autosavename", "");
             });
-            List<string> runs = Runs(output);
-            foreach (string text in new[] { "আমার সোনার বাংলা", "বাংলাদেশ", "শিক্ষা", "কর্মী", "চাঁদ" })
-                Assert.Contains(text + "/NikoshBAN", runs);
-            Assert.Contains("Hello/Arial", runs);
-            Assert.Equal(6, runs.Count);
+            List<string> paragraphs = Paragraphs(output);
+            foreach (string text in new[] { "আমার সোনার বাংলা", "বাংলাদেশ", "দেখছো কি একই আকাশ?", "শিক্ষা", "মৌলভী", "চাঁদ" })
+                Assert.Contains(text + "/NikoshBAN", paragraphs);
+            Assert.Contains("Hello/Arial", paragraphs);
+            Assert.Equal(7, paragraphs.Count);
         }
 
         [Fact]

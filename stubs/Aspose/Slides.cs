@@ -191,10 +191,28 @@ namespace Aspose.Slides
 
     public class Paragraph
     {
+        /// <summary>
+        /// Runs that follow each other with the same run properties are joined into one portion.
+        /// </summary>
         internal Paragraph(Presentation presentation, A.Paragraph p)
         {
-            foreach (A.Run r in p.Elements<A.Run>())
+            A.Run last = null;
+            foreach (A.Run r in p.Elements<A.Run>().ToList())
+            {
+                if (last != null && r.PreviousSibling() == last && Format(r) == Format(last))
+                {
+                    last.Text = new A.Text(last.InnerText + r.InnerText);
+                    r.Remove();
+                    continue;
+                }
                 Portions.Add(new Portion(presentation, r));
+                last = r;
+            }
+        }
+
+        private static string Format(A.Run r)
+        {
+            return r.RunProperties == null ? "" : r.RunProperties.OuterXml;
         }
 
         public List<Portion> Portions { get; } = new List<Portion>();
