@@ -1091,8 +1091,7 @@ namespace NikoshConverter
 					//get the list of tables in the database;
 					DataTable dtTBL = cn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] { null, null, null, "TABLE" });
 
-					// tree_db is not cleared first, so a second database's tables are added after
-					// those already shown.
+					tree_db.Nodes.Clear();
 					for (int i = 0; i < dtTBL.Rows.Count; i++)
 					{
 						// Column 2 of the Tables schema rowset is TABLE_NAME. The "TABLE"

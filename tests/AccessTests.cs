@@ -30,19 +30,20 @@ namespace NikoshConverter.Tests
             return rows;
         }
 
+        // A table with a primary key and one without, with Bijoy text columns and a number column.
+        private const string Shop = "CREATE TABLE people (id INTEGER PRIMARY KEY, name TEXT(20), city TEXT, age INTEGER);" +
+            "INSERT INTO people VALUES (1, 'Avgvi †mvbvi evsjv', 'evsjv‡`k', 30);" +
+            "CREATE TABLE notes (body TEXT, n INTEGER); INSERT INTO notes VALUES ('wk¶v', 7); INSERT INTO notes VALUES ('Kg©x', 8)";
+
         /// <summary>
-        /// A stand-in Access database: a table with a primary key and one without, with Bijoy text
-        /// columns and a number column; the tab shows it in the tree.
+        /// A stand-in Access database made by sql; the tab shows it in the tree.
         /// </summary>
-        private string Load()
+        private string Load(string sql)
         {
             string mdb = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".mdb");
-            Query(mdb, "CREATE TABLE people (id INTEGER PRIMARY KEY, name TEXT(20), city TEXT, age INTEGER);" +
-                "INSERT INTO people VALUES (1, 'Avgvi †mvbvi evsjv', 'evsjv‡`k', 30);" +
-                "CREATE TABLE notes (body TEXT, n INTEGER); INSERT INTO notes VALUES ('wk¶v', 7); INSERT INTO notes VALUES ('Kg©x', 8)");
+            Query(mdb, sql);
             app.Run(() =>
             {
-                app.Get<TreeView>("tree_db").Nodes.Clear();
                 app.Answer = mdb;
                 app.Call("btn_browsemdb_Click", null, null);
             });
@@ -63,7 +64,8 @@ namespace NikoshConverter.Tests
         [Fact]
         public void TickedColumnsConvertInTheCopy()
         {
-            string mdb = Load();
+            Load("CREATE TABLE staff (name TEXT)");
+            string mdb = Load(Shop);
             app.Run(() => Assert.Equal(new[] { "notes: body n", "people: name city age" },
                 FormFixture.Listing(app.Get<TreeView>("tree_db"))));
             Assert.Empty(Convert("name", "city", "body"));
@@ -77,7 +79,7 @@ namespace NikoshConverter.Tests
         [Fact]
         public void NothingTickedOrNotAnMdbGivesItsMessage()
         {
-            string mdb = Load();
+            string mdb = Load(Shop);
             Assert.Contains("Please select atleast one column for conversion", Convert());
             Assert.Contains("Not a valid db", app.Run(() =>
             {
