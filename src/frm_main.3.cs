@@ -400,7 +400,8 @@ namespace NikoshConverter
 		/// <summary>
 		/// Converts every text cell in a recognized legacy font, then saves like convertdoc: a
 		/// non-blank outputfile is the name to save under, and "selection" saves beside the input
-		/// as name_Unicode. With rdo_convods the named file is an OpenDocument spreadsheet.
+		/// as name_Unicode. With rdo_convods the named file is an OpenDocument spreadsheet, and the
+		/// save dialog starts on that type.
 		/// </summary>
 		private void convertexcel(string inputfile, string outputfile)
 		{
@@ -481,6 +482,7 @@ namespace NikoshConverter
 				{
 					autosavename = Path.ChangeExtension(autosavename, ".ods");
 				}
+				Dialogs.ExcelFilterIndex = rdo_convods.Checked ? 3 : 1;
 
 				SaveDocument();
 				no_converted++;

@@ -48,10 +48,14 @@ namespace NikoshConverter.Tests
             return path;
         }
 
-        private string Convert(string output, bool ods)
+        /// <summary>
+        /// Converts into output; where output is "", through the save dialog with the name typed.
+        /// </summary>
+        private string Convert(string output, bool ods, string typed = null)
         {
             app.Run(() =>
             {
+                app.Answer = typed;
                 app.Get<ComboBox>("cmb_outputfontspread").Text = "NikoshBAN";
                 app.Get<CheckBox>("chk_openxls").Checked = false;
                 app.Get<RadioButton>("rdo_convods").Checked = ods;
@@ -83,10 +87,20 @@ namespace NikoshConverter.Tests
         public void OdsChoiceSavesAnOpenDocumentSpreadsheet()
         {
             string output = Convert(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xlsx"), true);
-            using (ZipFile ods = new ZipFile(Path.ChangeExtension(output, ".ods")))
-            using (StreamReader content = new StreamReader(ods.GetInputStream(ods.GetEntry("content.xml"))))
-                Assert.Contains("আমার সোনার বাংলা", content.ReadToEnd());
             Assert.False(File.Exists(output));
+            // On the tab, a name typed without an extension gets the type of the ticked choice.
+            string typed = Path.ChangeExtension(Path.GetTempFileName(), null), other = Path.ChangeExtension(Path.GetTempFileName(), null);
+            Convert("", true, typed);
+            Convert("", false, other);
+            Assert.True(File.Exists(other + ".xlsx"));
+            foreach (string name in new[] { Path.ChangeExtension(output, ".ods"), typed + ".ods" })
+                using (ZipFile ods = new ZipFile(name))
+                using (StreamReader content = new StreamReader(ods.GetInputStream(ods.GetEntry("content.xml"))))
+                {
+                    string xml = content.ReadToEnd();
+                    Assert.Contains("আমার সোনার বাংলা", xml);
+                    Assert.Contains("NikoshBAN", xml);
+                }
         }
 
         [Fact]
