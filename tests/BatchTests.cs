@@ -67,7 +67,9 @@ namespace NikoshConverter.Tests
             Assert.Equal("আমার সোনার বাংলা", ExcelText(Path.Combine(output, Path.GetFileName(files[1]))));
             Assert.Contains("বাংলাদেশ/Nikosh", PowerPointTests.Paragraphs(Path.Combine(output, Path.GetFileName(files[2]))));
 
-            Batch(true, input, wordOnly, true, false, false);
+            string broken = Path.Combine(input, "broken.docx");
+            File.WriteAllText(broken, "not a Word document");
+            Assert.Contains(Batch(true, input, wordOnly, true, false, false), m => m.Contains("FilePath : " + broken));
             Assert.Equal(new[] { Path.GetFileName(files[0]) }, Directory.GetFiles(wordOnly).Select(Path.GetFileName));
             Assert.True(app.Get<Button>("btn_convertbatch").Enabled);
         }

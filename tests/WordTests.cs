@@ -85,9 +85,13 @@ namespace NikoshConverter.Tests
         }
 
         [Fact]
-        public void WrongPathGivesItsMessage()
+        public void WrongPathOrUnreadableFileGivesItsMessage()
         {
             Assert.Contains("Not a Valid Document Path", app.Run(() => app.Call("convertdoc", "/nonexistent/file.docx", "")));
+            string broken = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".docx");
+            File.WriteAllText(broken, "not a Word document");
+            Assert.Contains("Not a Valid Document Path", app.Run(() => app.Call("convertdoc", broken, broken + ".docx")));
+            Assert.False(File.Exists(broken + ".docx"));
         }
     }
 }

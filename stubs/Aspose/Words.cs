@@ -54,6 +54,8 @@ namespace Aspose.Words
             byte[] data = File.ReadAllBytes(docx);
             stream.Write(data, 0, data.Length);
             package = WordprocessingDocument.Open(stream, true);
+            if (package.MainDocumentPart == null)
+                throw new InvalidDataException("Not a Word document: " + path);
         }
 
         internal W.Body Body
