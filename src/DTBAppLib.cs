@@ -264,7 +264,7 @@ namespace NikoshConverter
 
                // Only exact type values are matched. Ordering by id keeps repeated calls returning
                // rows in the same order.
-               string query = "SELECT charunicode , charansi from tblconjunction where (type='modex' or type='spmodex' or type='spmod') and type<>'sspmod' and mapfont=? order by id";
+               string query = "SELECT charunicode , charansi from tblconjunction where (type='modx' or type='spmodex' or type='spmod') and type<>'sspmod' and mapfont=? order by id";
                table = _dataAccess.GetTable(query, font);
                return table;
 

@@ -544,8 +544,8 @@ namespace NikoshConverter
                     string[] ss1 = (string[])temp;
                     uniBase = ss1[0].ToString();
                     ansiBase = ss1[1].ToString();
-                    // Hashtable.Add throws on a repeated ANSI base. The catch below then shows the
-                    // message and leaves the output tables only partly filled.
+                    // Hashtable.Add throws on a repeated ANSI base. The catch below then passes the
+                    // failure on to the caller.
                     conversion_table_ansi_short.Add(ansiBase, uniBase);
                 }
 
@@ -648,9 +648,9 @@ namespace NikoshConverter
             }
             catch (Exception ex)
             {
-                // Any failure is shown to the user and not rethrown. The caller cannot tell from
-                // the return that the tables are incomplete.
-                MessageBox.Show(ex.Message);
+                // Any failure goes on to the caller, which shows it and keeps none of this font's
+                // incomplete tables.
+                throw;
             }
             try
             {
@@ -693,15 +693,13 @@ namespace NikoshConverter
                 DataTable dt_left = dtbApp.getleft(font);
                 foreach (DataRow r in dt_left.Rows)
                 {
-                    // Hashtable.Add throws on a repeated charansi. The empty catch then drops that
-                    // row and all rows after it, including the whole right table if the left one
-                    // fails.
-                    conversion_table_Left.Add((string)r["charansi"], (string)r["charansi"]);
+                    // A repeated charansi is stored once.
+                    conversion_table_Left[(string)r["charansi"]] = (string)r["charansi"];
                 }
                 DataTable dt_right = dtbApp.getright(font);
                 foreach (DataRow r in dt_right.Rows)
                 {
-                    conversion_table_right.Add((string)r["charansi"], (string)r["charansi"]);
+                    conversion_table_right[(string)r["charansi"]] = (string)r["charansi"];
                 }
             }
             catch (Exception ex)

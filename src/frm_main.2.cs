@@ -22,7 +22,8 @@ namespace NikoshConverter
         /// </summary>
         private void convertdoc(string inputfile,string outputfile)
         {
-            // Any exception after loading ends the conversion with no save and no message.
+            // Any exception after loading ends the conversion with no save; like a failed load, it
+            // is shown outside a batch and logged in errlog.
             try
             {
                 string curr0 = "", curr1 = "";
@@ -403,16 +404,24 @@ namespace NikoshConverter
                 {
                     autosavename = outputfile.Trim();
                 }
+                // A "selection" is saved beside its input only, and the document is let go as
+                // SaveDocument does.
                 if (outputfile.Trim() == "selection")
                 {
                     SaveDocument_Multiple(inputfile);
                     status_txt.Text = timep;
+                    Globals.Document = null;
                 }
-                SaveDocument();
+                else
+                    SaveDocument();
                 status_txt.Text = timep;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                msg = ex.Message;
+                if (btn_convertbatch.Enabled)
+                    MessageBox.Show(msg);
+                errlog = errlog + msg + "  FilePath : " + inputfile + "\r\n";
             }
         }
         #endregion
@@ -582,6 +591,9 @@ namespace NikoshConverter
                                         {
                                             outpu[i] = non_uni_text[i + 1].ToString();
                                             outpu[i + 1] = prinl;
+                                            // The next character now stands in slot i, so its
+                                            // own pass is skipped and the sign is kept.
+                                            i++;
                                         }
                                         else
                                             outpu[i] = non_uni_text[i].ToString();
@@ -738,10 +750,11 @@ namespace NikoshConverter
         Hashtable populate_conv_tableh(string filename)
         {
             Hashtable fontnames = new Hashtable();
+            StreamReader file = null;
             try
             {
                 String lineval;
-                StreamReader file = new StreamReader(Application.StartupPath + "\\" + filename);
+                file = new StreamReader(Application.StartupPath + "\\" + filename);
                 lineval = file.ReadLine();
                 while (lineval != null)
                 {
@@ -760,6 +773,11 @@ namespace NikoshConverter
             catch (Exception ex)
             {
                 MessageBox.Show("Error Populating Conversion Table " + ex.Message);
+            }
+            finally
+            {
+                if (file != null)
+                    file.Close();
             }
             
             return fontnames;
@@ -805,9 +823,10 @@ namespace NikoshConverter
         ArrayList populate_conv_tablea(string filename)
         {
             ArrayList conv_list = new ArrayList();
+            StreamReader file = null;
             try
             {
-                StreamReader file = new StreamReader(Application.StartupPath + "\\" + filename);
+                file = new StreamReader(Application.StartupPath + "\\" + filename);
                 string lineval;
                 lineval = file.ReadLine();
                 while (lineval != null)
@@ -827,6 +846,11 @@ namespace NikoshConverter
             catch (Exception ex)
             {
                 MessageBox.Show("Error Populating Conversion Table " + ex.Message);
+            }
+            finally
+            {
+                if (file != null)
+                    file.Close();
             }
             IComparer myComparer = new LengthCompSorter();
             conv_list.Sort(myComparer);
@@ -1022,7 +1046,7 @@ namespace NikoshConverter
                         break;
                     case ".rtf":
                         Globals.Document.Save(fileName, Aspose.Words.SaveFormat.Rtf);
-                        if (chk_openppt.Checked)
+                        if (chk_opendoc.Checked)
                         {
                             System.Diagnostics.Process.Start(fileName);
                         }

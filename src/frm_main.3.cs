@@ -85,9 +85,9 @@ namespace NikoshConverter
 					
 					for (int ph = 0; ph < slide.Placeholders.Count; ph++)
 					{
-						// The cast expects every placeholder to be a TextHolder. Any other kind
-						// throws into the outer catch, which ends this file before anything is
-						// saved.
+						// A placeholder that holds no text, such as a picture, is passed over.
+						if (!(slide.Placeholders[ph] is TextHolder))
+							continue;
 						TextHolder textholder = (TextHolder) slide.Placeholders[ph];
 
 						for (int paragraph_pos = 0; paragraph_pos < textholder.Paragraphs.Count; paragraph_pos++)
@@ -774,9 +774,11 @@ namespace NikoshConverter
 		/// </summary>
 		private void converttext(string inputfile, string outputfile)
 		{
+			StreamReader reader = null;
+			StreamWriter writer = null;
 			try
 			{		
-				StreamReader reader = new StreamReader(inputfile,System.Text.Encoding.Default);
+				reader = new StreamReader(inputfile,System.Text.Encoding.Default);
 				string line="";
 				
 				string path = System.IO.Path.GetDirectoryName(inputfile);
@@ -788,7 +790,7 @@ namespace NikoshConverter
 				string outfilename = filename.Substring(0,pos) + "_Unicode.txt";
 
 				FileStream fsout = new FileStream(path + "\\" + outfilename , FileMode.Create,FileAccess.Write);
-				StreamWriter writer = new StreamWriter(fsout);
+				writer = new StreamWriter(fsout);
 				
 				// ReadLine strips line endings, and each converted line is written with WriteLine.
 				// So every output line, including a last line that had no newline, ends with
@@ -827,6 +829,13 @@ namespace NikoshConverter
 			{
 				MessageBox.Show("You must insert a valid file");
 				txt_txtpathi.Text = "";
+			}
+			finally
+			{
+				if (writer != null)
+					writer.Close();
+				if (reader != null)
+					reader.Close();
 			}
 		}
 		

@@ -19,8 +19,10 @@ namespace NikoshConverter
     {
         private void btn_convertaccess_Click(object sender, EventArgs e)
         {
+            OleDbConnection conn = default(OleDbConnection);
             try
             {
+                btn_convertaccess.Enabled = false;
                 status_txt.Text = "Initializing...";
                 // DoEvents lets the status label repaint before the long work blocks the UI
                 // thread; it also handles any other pending input meanwhile.
@@ -66,7 +68,6 @@ namespace NikoshConverter
 
                 // init connection
                 connectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + new_filepath;
-                OleDbConnection conn = default(OleDbConnection);
                 conn = new OleDbConnection(connectionString);
 
                 conn.Open();
@@ -183,20 +184,21 @@ namespace NikoshConverter
                                     // a NULL is written back as whatever convert_to_bangla returns
                                     // for empty input.
                                     row[root.Nodes[fld].Text] = convert_to_bangla(row[root.Nodes[fld].Text].ToString(), (Hashtable)conversion_list_ansi[conversion], (Hashtable)conversion_list_unicode[conversion], (Hashtable)conversion_list_ansi_charmap[conversion], (Hashtable)conversion_list_unicode_charmap[conversion], (Hashtable)conversion_list_prefix[conversion], (Hashtable)conversion_list_postfix[conversion], (ArrayList)conversion_find_occurance[conversion], 0);
-
-                                    status_txt.Text = "Processing Table " + table_i + " of  " + tablecount;
-                                    status_pbarconv.PerformStep();
-
-                                    // Float division keeps the percentage moving: with Value 37 of
-                                    // 200 rows it shows 18%, where integer division would show 0%
-                                    // until the last row.
-                                    status_progpercent.Text = (int)((status_pbarconv.Value / ((float)table_inst.Rows.Count)) * 100) + "%";
-
-                                    Application.DoEvents();
                                    
                                 }
 
                             }
+
+                            // One step a row, as the maximum counts rows.
+                            status_txt.Text = "Processing Table " + table_i + " of  " + tablecount;
+                            status_pbarconv.PerformStep();
+
+                            // Float division keeps the percentage moving: with Value 37 of
+                            // 200 rows it shows 18%, where integer division would show 0%
+                            // until the last row.
+                            status_progpercent.Text = (int)((status_pbarconv.Value / ((float)table_inst.Rows.Count)) * 100) + "%";
+
+                            Application.DoEvents();
                             
                         }
 
@@ -251,6 +253,13 @@ namespace NikoshConverter
             catch (Exception er)
             {
                 MessageBox.Show(er.Message ?? "");
+            }
+            finally
+            {
+                // The early return and a failure close the copy too.
+                if (conn != null)
+                    conn.Close();
+                btn_convertaccess.Enabled = true;
             }
         }
 
@@ -429,9 +438,9 @@ namespace NikoshConverter
         }
 
         /// <summary>
-        /// Matches by substring of the full type string, so "int(11) unsigned" passes through "int"
-        /// and "varchar(255)" through "char". Returns false for a type containing none of these
-        /// names.
+        /// Matches the type's name, before any "(" or space, so "int(11) unsigned" passes as "int"
+        /// and "varchar(255)" as "varchar", but "point" does not pass as "int". Returns false for
+        /// any other name.
         /// </summary>
         private bool isvalidmysqltype(string type)
         {
@@ -454,7 +463,7 @@ namespace NikoshConverter
 
             foreach (var item in types)
             {
-                if (type.Contains(item))
+                if (type.Split('(', ' ')[0] == item)
                 {
                     return true;
                 }
@@ -465,9 +474,10 @@ namespace NikoshConverter
 
         private void btn_convertmysql_Click(object sender, EventArgs e)
         {
-
+            MySqlConnection conn = null;
             try
             {
+                btn_convertmysql.Enabled = false;
                 status_txt.Text = "Initializing...";
                 Application.DoEvents();
 
@@ -482,7 +492,7 @@ namespace NikoshConverter
                 // Allow Zero Datetime lets Fill read rows whose dates are 0000-00-00 without a
                 // conversion error.
                 connectionString = "server=" + txt_mysqlhost.Text + ";port=" + txt_mysqlport.Text + ";user id=" + txt_mysqluser.Text + "; password=" + txt_mysqlpass.Text + "; database=" + cmbmysqldb.Text + "; pooling=false; Allow Zero Datetime=True;";
-                MySqlConnection conn = new MySqlConnection(connectionString);
+                conn = new MySqlConnection(connectionString);
 
                 conn.Open();
 
@@ -605,17 +615,17 @@ namespace NikoshConverter
                                 {
 
                                     row[root.Nodes[fld].Text] = convert_to_bangla(row[root.Nodes[fld].Text].ToString(), (Hashtable)conversion_list_ansi[conversion], (Hashtable)conversion_list_unicode[conversion], (Hashtable)conversion_list_ansi_charmap[conversion], (Hashtable)conversion_list_unicode_charmap[conversion], (Hashtable)conversion_list_prefix[conversion], (Hashtable)conversion_list_postfix[conversion], (ArrayList)conversion_find_occurance[conversion], 0);
-
-                                    status_txt.Text = "Processing Table " + table_i + " of  " + tablecount;
-                                    status_pbarconv.PerformStep();
-
-                                    status_progpercent.Text = (int)((status_pbarconv.Value / ((float)table_inst.Rows.Count)) * 100) + "%";
-
-                                    Application.DoEvents();
                                     
                                 }
 
                             }
+
+                            status_txt.Text = "Processing Table " + table_i + " of  " + tablecount;
+                            status_pbarconv.PerformStep();
+
+                            status_progpercent.Text = (int)((status_pbarconv.Value / ((float)table_inst.Rows.Count)) * 100) + "%";
+
+                            Application.DoEvents();
                             
                         }
 
@@ -651,6 +661,12 @@ namespace NikoshConverter
             catch (Exception er)
             {
                 MessageBox.Show(er.Message ?? "");
+            }
+            finally
+            {
+                if (conn != null)
+                    conn.Close();
+                btn_convertmysql.Enabled = true;
             }
 
         }

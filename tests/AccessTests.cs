@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text;
 using System.Windows.Forms;
 using Mono.Data.Sqlite;
 using Xunit;
@@ -76,11 +78,29 @@ namespace NikoshConverter.Tests
             Assert.Equal(new[] { "body=wk¶v|n=7", "body=Kg©x|n=8" }, Query(mdb, "SELECT * FROM notes"));
         }
 
+        [DllImport("libc")]
+        private static extern int readlink(string path, byte[] buffer, int size);
+
+        /// <summary>
+        /// The files that this process holds open.
+        /// </summary>
+        private static IEnumerable<string> OpenFiles()
+        {
+            byte[] buffer = new byte[4096];
+            foreach (string fd in Directory.GetFiles("/proc/self/fd"))
+            {
+                int n = readlink(fd, buffer, buffer.Length);
+                if (n > 0)
+                    yield return Encoding.UTF8.GetString(buffer, 0, n);
+            }
+        }
+
         [Fact]
         public void NothingTickedOrNotAnMdbGivesItsMessage()
         {
             string mdb = Load(Shop);
             Assert.Contains("Please select atleast one column for conversion", Convert());
+            Assert.DoesNotContain(Path.ChangeExtension(mdb, null) + "_U.mdb", OpenFiles());
             Assert.Contains("Not a valid db", app.Run(() =>
             {
                 app.Get<TextBox>("txt_mdbpath").Text = Path.ChangeExtension(mdb, ".txt");

@@ -36,6 +36,7 @@ namespace NikoshConverter.Tests
         [InlineData("Pvu`", "চাঁদ")]
         [InlineData("‡gŠjfx", "মৌলভী")]
         [InlineData("wk¶v", "শিক্ষা")]
+        [InlineData("wক", "কি")]
         public void BijoyTextBecomesUnicode(string bijoy, string unicode)
         {
             string result = null;

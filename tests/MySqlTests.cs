@@ -41,8 +41,8 @@ namespace NikoshConverter.Tests
         }
 
         /// <summary>
-        /// A database with a keyed and a keyless table of latin1 Bijoy text and numbers, loaded and
-        /// picked in the tab.
+        /// A database with a keyed and a keyless table of latin1 Bijoy text and numbers (and a point,
+        /// which is not offered), loaded and picked in the tab.
         /// </summary>
         private string Load()
         {
@@ -50,7 +50,7 @@ namespace NikoshConverter.Tests
             Query("mysql", "CREATE DATABASE " + db);
             Query(db, "CREATE TABLE people (id INT PRIMARY KEY, name VARCHAR(50) CHARACTER SET latin1, city TEXT CHARACTER SET latin1 NOT NULL, age INT);" +
                 "INSERT INTO people VALUES (1, 'Avgvi †mvbvi evsjv', 'evsjv‡`k', 30);" +
-                "CREATE TABLE notes (body VARCHAR(50) CHARACTER SET latin1, n INT); INSERT INTO notes VALUES ('wk¶v', 7), ('Kg©x', 8)");
+                "CREATE TABLE notes (body VARCHAR(50) CHARACTER SET latin1, n INT, pos POINT); INSERT INTO notes (body, n) VALUES ('wk¶v', 7), ('Kg©x', 8)");
             List<string> messages = app.Run(() =>
             {
                 app.Get<TextBox>("txt_mysqlhost").Text = Host;
@@ -85,9 +85,9 @@ namespace NikoshConverter.Tests
             Assert.Equal(new[] { "Conversion Complete!" }, Convert("name", "city", "body"));
 
             Assert.Equal(new[] { "1|আমার সোনার বাংলা|বাংলাদেশ|30" }, Query(db, "SELECT * FROM people"));
-            Assert.Equal(new[] { "শিক্ষা|7", "কর্মী|8" }, Query(db, "SELECT * FROM notes"));
+            Assert.Equal(new[] { "শিক্ষা|7", "কর্মী|8" }, Query(db, "SELECT body, n FROM notes"));
             Assert.Equal(new[] { "id|int(11)|NO", "name|longtext|YES", "city|longtext|NO", "age|int(11)|YES" }, Query(db, "SHOW COLUMNS FROM people").Select(c => string.Join("|", c.Split('|').Take(3))));
-            Assert.Equal(new[] { "body|longtext|YES", "n|int(11)|YES" }, Query(db, "SHOW COLUMNS FROM notes").Select(c => string.Join("|", c.Split('|').Take(3))));
+            Assert.Equal(new[] { "body|longtext|YES", "n|int(11)|YES", "pos|point|YES" }, Query(db, "SHOW COLUMNS FROM notes").Select(c => string.Join("|", c.Split('|').Take(3))));
         }
 
         [Fact]

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using DocumentFormat.OpenXml.Packaging;
 using A = DocumentFormat.OpenXml.Drawing;
+using P = DocumentFormat.OpenXml.Presentation;
 using Xunit;
 
 namespace NikoshConverter.Tests
@@ -77,11 +78,16 @@ namespace NikoshConverter.Tests
         public void BijoyTextConvertsEverywhereIntoTheOutputFont()
         {
             string output = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".ppt");
+            // The slide also gets an empty picture placeholder.
+            string input = Office(MakePpt(Path.GetTempPath()), "pptx");
+            using (PresentationDocument doc = PresentationDocument.Open(input, true))
+                doc.PresentationPart.SlideParts.First().Slide.CommonSlideData.ShapeTree.AppendChild(new P.Picture(new P.NonVisualPictureProperties(new P.NonVisualDrawingProperties { Id = 99, Name = "" },
+                    new P.NonVisualPictureDrawingProperties(), new P.ApplicationNonVisualDrawingProperties(new P.PlaceholderShape { Type = P.PlaceholderValues.Picture })), new P.BlipFill(), new P.ShapeProperties()));
             app.Run(() =>
             {
                 app.Get<ComboBox>("cmb_outputfontppt").Text = "NikoshBAN";
                 app.Get<CheckBox>("chk_openppt").Checked = false;
-                app.Call("convertppt", MakePpt(Path.GetTempPath()), output);
+                app.Call("convertppt", input, output);
                 app.Set("autosavename", "");
             });
             List<string> paragraphs = Paragraphs(output);

@@ -92,6 +92,15 @@ namespace NikoshConverter.Tests
             File.WriteAllText(broken, "not a Word document");
             Assert.Contains("Not a Valid Document Path", app.Run(() => app.Call("convertdoc", broken, broken + ".docx")));
             Assert.False(File.Exists(broken + ".docx"));
+            // A failure after loading: the name_Unicode copy cannot be written over a folder.
+            string input = MakeDocx("evsjv‡`k", Path.GetTempPath()), copy = Path.ChangeExtension(input, null) + "_Unicode.docx";
+            Directory.CreateDirectory(copy);
+            Assert.Contains(app.Run(() =>
+            {
+                app.Get<CheckBox>("chk_opendoc").Checked = true;
+                app.Call("convertdoc", input, "selection");
+                app.Set("autosavename", "");
+            }), m => m.Contains(copy));
         }
     }
 }

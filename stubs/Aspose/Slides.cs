@@ -77,17 +77,26 @@ namespace Aspose.Slides
                 P.Shape sp = e as P.Shape;
                 if (sp != null && sp.Descendants<P.PlaceholderShape>().Any())
                     Placeholders.Add(new TextHolder(new TextFrame(presentation, sp.TextBody)));
+                else if (e is P.Picture && e.Descendants<P.PlaceholderShape>().Any())
+                    Placeholders.Add(new Placeholder());
                 else if (e is P.Shape || e is P.GroupShape || e is P.GraphicFrame || e is P.Picture || e is P.ConnectionShape)
                     Shapes.Add(Shape.Of(presentation, e));
             }
         }
 
-        public List<TextHolder> Placeholders { get; } = new List<TextHolder>();
+        public List<Placeholder> Placeholders { get; } = new List<Placeholder>();
 
         public List<Shape> Shapes { get; } = new List<Shape>();
     }
 
-    public class TextHolder
+    /// <summary>
+    /// A placeholder that holds no text, such as a picture placeholder.
+    /// </summary>
+    public class Placeholder
+    {
+    }
+
+    public class TextHolder : Placeholder
     {
         internal TextHolder(TextFrame frame)
         {
