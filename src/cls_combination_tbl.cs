@@ -21,7 +21,7 @@ namespace NikoshConverter
         
         string str = string.Empty;
         string st = string.Empty;
-        string lan1 = string.Empty, lan2 = string.Empty;
+        string ansiMark = string.Empty, lan2 = string.Empty;
         string str1;
         string pos;
         string cat , cat1;
@@ -168,7 +168,7 @@ namespace NikoshConverter
                             {
                                 left = "";
                                 right = "";
-                                lan1 = "";
+                                ansiMark = "";
 
                                 // getPosition returns null for a code that has no row in _uTable.
                                 // pos.Equals then throws, which ends the build.
@@ -180,7 +180,7 @@ namespace NikoshConverter
                                 if (pos.Equals("L"))
                                 {
                                     left = g2.nonUnicode.ToString();
-                                    lan1 = g1.nonUnicode.ToString();
+                                    ansiMark = g1.nonUnicode.ToString();
                                 }
                                 else
                                 {
@@ -189,13 +189,13 @@ namespace NikoshConverter
                                     if (g2.nonUnicode.Length > 1)
                                     {
                                         left = g2.nonUnicode.Substring(0, 1);
-                                        lan1 = g1.nonUnicode.ToString();
+                                        ansiMark = g1.nonUnicode.ToString();
                                         right = g2.nonUnicode.Substring(1, 1);
                                     }
                                     else
                                     {
                                         right = g2.nonUnicode.ToString();
-                                        lan1 = g1.nonUnicode.ToString();
+                                        ansiMark = g1.nonUnicode.ToString();
                                     }
                                 }
                                 
@@ -206,21 +206,21 @@ namespace NikoshConverter
                                 if (right.Equals(""))
                                 {
                                     cTableListUnicode.Add(new string[] { "#", g1.uniCode, g2.uniCode, g.uniCode });
-                                    cTableListAnsi.Add(new string[] { left, lan1, g.nonUnicode, right });
+                                    cTableListAnsi.Add(new string[] { left, ansiMark, g.nonUnicode, right });
 
                                     cTableListUnicode.Add(new string[] { "#", g1.uniCode, g2.uniCode, g.uniCode });
-                                    cTableListAnsi.Add(new string[] { left, g.nonUnicode, lan1, right });
+                                    cTableListAnsi.Add(new string[] { left, g.nonUnicode, ansiMark, right });
                                 }
                                 else
                                 {
                                     cTableListUnicode.Add(new string[] { "#", g1.uniCode, g2.uniCode, g.uniCode });
-                                    cTableListAnsi.Add(new string[] { left, lan1, g.nonUnicode, right });
+                                    cTableListAnsi.Add(new string[] { left, ansiMark, g.nonUnicode, right });
 
                                     cTableListUnicode.Add(new string[] { "#", g1.uniCode, g2.uniCode, g.uniCode });
-                                    cTableListAnsi.Add(new string[] { left, g.nonUnicode, lan1, right });
+                                    cTableListAnsi.Add(new string[] { left, g.nonUnicode, ansiMark, right });
 
                                     cTableListUnicode.Add(new string[] { "#", g1.uniCode, g2.uniCode, g.uniCode });
-                                    cTableListAnsi.Add(new string[] { left, lan1, right, g.nonUnicode });
+                                    cTableListAnsi.Add(new string[] { left, ansiMark, right, g.nonUnicode });
                                 }
                             }
                         }
@@ -233,48 +233,48 @@ namespace NikoshConverter
                     {
                         left = "";
                         right = "";
-                        lan1 = "";
+                        ansiMark = "";
                         pos = getPosition(g2.uniCode);
 
                         if (pos.Equals("L"))
                         {
                             left = g2.nonUnicode.ToString();
-                            lan1 = g1.nonUnicode.ToString();
+                            ansiMark = g1.nonUnicode.ToString();
                         }
                         else
                         {
                             if (g2.nonUnicode.Length > 1)
                             {
                                 left = g2.nonUnicode.Substring(0, 1);
-                                lan1 = g1.nonUnicode.ToString();
+                                ansiMark = g1.nonUnicode.ToString();
                                 right = g2.nonUnicode.Substring(1, 1);
                             }
                             else
                             {
                                 right = g2.nonUnicode.ToString();
-                                lan1 = g1.nonUnicode.ToString();
+                                ansiMark = g1.nonUnicode.ToString();
                             }
                         }
                         if (right.Equals(""))
                         {
                             // sCharuni always precedes the base in Unicode ("*"). Its ANSI glyph
-                            // sCharbj may sit before or after lan1, or after the right glyph.
+                            // sCharbj may sit before or after ansiMark, or after the right glyph.
                             cTableListUnicode.Add(new string[] { "*", sCharuni, g1.uniCode, g2.uniCode });
-                            cTableListAnsi.Add(new string[] { left, lan1, sCharbj, right });
+                            cTableListAnsi.Add(new string[] { left, ansiMark, sCharbj, right });
 
                             cTableListUnicode.Add(new string[] { "*", sCharuni, g1.uniCode, g2.uniCode });
-                            cTableListAnsi.Add(new string[] { left, sCharbj, lan1, right });
+                            cTableListAnsi.Add(new string[] { left, sCharbj, ansiMark, right });
                         }
                         else
                         {
                             cTableListUnicode.Add(new string[] { "*", sCharuni, g1.uniCode, g2.uniCode });
-                            cTableListAnsi.Add(new string[] { left, lan1, sCharbj, right });
+                            cTableListAnsi.Add(new string[] { left, ansiMark, sCharbj, right });
 
                             cTableListUnicode.Add(new string[] { "*", sCharuni, g1.uniCode, g2.uniCode });
-                            cTableListAnsi.Add(new string[] { left, sCharbj, lan1, right });
+                            cTableListAnsi.Add(new string[] { left, sCharbj, ansiMark, right });
 
                             cTableListUnicode.Add(new string[] { "*", sCharuni, g1.uniCode, g2.uniCode });
-                            cTableListAnsi.Add(new string[] { left, lan1, right, sCharbj });
+                            cTableListAnsi.Add(new string[] { left, ansiMark, right, sCharbj });
                         }
                     }
                 }
@@ -285,32 +285,32 @@ namespace NikoshConverter
                     {
                         left = "";
                         right = "";
-                        lan1 = "";
+                        ansiMark = "";
                         pos = getPosition(g2.uniCode);
 
                         if (pos.Equals("L"))
                         {
                             left = g2.nonUnicode.ToString();
-                            lan1 = g1.nonUnicode.ToString();
+                            ansiMark = g1.nonUnicode.ToString();
                         }
                         else
                         {
                             if (g2.nonUnicode.Length > 1)
                             {
                                 left = g2.nonUnicode.Substring(0, 1);
-                                lan1 = g1.nonUnicode.ToString();
+                                ansiMark = g1.nonUnicode.ToString();
                                 right = g2.nonUnicode.Substring(1, 1);
                             }
                             else
                             {
                                 right = g2.nonUnicode.ToString();
-                                lan1 = g1.nonUnicode.ToString();
+                                ansiMark = g1.nonUnicode.ToString();
                             }
                         }
                         // Empty slots still keep four fields, because the expansion loops read
                         // indexes 0 to 3 of every row.
                         cTableListUnicode.Add(new string[] { "#", g1.uniCode, g2.uniCode, "" });
-                        cTableListAnsi.Add(new string[] { left, lan1, "", right });
+                        cTableListAnsi.Add(new string[] { left, ansiMark, "", right });
                     }
                 }
 
@@ -334,7 +334,7 @@ namespace NikoshConverter
                 {
                     left = "";
                     right = "";
-                    lan1 = "";
+                    ansiMark = "";
                     pos = getPosition(g1.uniCode);
                     if (pos.Equals("L"))
                     {
@@ -352,7 +352,7 @@ namespace NikoshConverter
                             right = g1.nonUnicode.ToString();
                         }
                     }
-                    // lan1 stays empty here, so the only variation is where sCharbj sits relative
+                    // ansiMark stays empty here, so the only variation is where sCharbj sits relative
                     // to the right glyph. A modifier with only a left part gets a single order.
                     if (left.Equals(""))
                     {
@@ -413,7 +413,7 @@ namespace NikoshConverter
                     {
                         left = "";
                         right = "";
-                        lan1 = "";
+                        ansiMark = "";
                         cat = getCategory(g1.uniCode);
                         if (!cat.Equals("modx"))
                         {
@@ -421,43 +421,43 @@ namespace NikoshConverter
                             if (pos.Equals("L"))
                             {
                                 left = g2.nonUnicode.ToString();
-                                lan1 = g1.nonUnicode.ToString();
+                                ansiMark = g1.nonUnicode.ToString();
                             }
                             else
                             {
                                 if (g2.nonUnicode.Length > 1)
                                 {
                                     left = g2.nonUnicode.Substring(0, 1);
-                                    lan1 = g1.nonUnicode.ToString();
+                                    ansiMark = g1.nonUnicode.ToString();
                                     right = g2.nonUnicode.Substring(1, 1);
                                 }
                                 else
                                 {
                                     right = g2.nonUnicode.ToString();
-                                    lan1 = g1.nonUnicode.ToString();
+                                    ansiMark = g1.nonUnicode.ToString();
                                 }
                             }
 
                             if (left.Equals(""))
                             {
                                 cTableListUnicode.Add(new string[] { "#", g2.uniCode, g1.uniCode, "" });
-                                cTableListAnsi.Add(new string[] { left, lan1, "", right });
+                                cTableListAnsi.Add(new string[] { left, ansiMark, "", right });
 
                                 cTableListUnicode.Add(new string[] { "#", g2.uniCode, g1.uniCode, "" });
-                                cTableListAnsi.Add(new string[] { left, right, "", lan1 });
+                                cTableListAnsi.Add(new string[] { left, right, "", ansiMark });
                             }
                             else if ((!left.Equals("")) && (!right.Equals("")))
                             {
                                 cTableListUnicode.Add(new string[] { "#", g2.uniCode, g1.uniCode, "" });
-                                cTableListAnsi.Add(new string[] { left, lan1, "", right });
+                                cTableListAnsi.Add(new string[] { left, ansiMark, "", right });
 
                                 cTableListUnicode.Add(new string[] { "#", g2.uniCode, g1.uniCode, "" });
-                                cTableListAnsi.Add(new string[] { left, right, "", lan1 });
+                                cTableListAnsi.Add(new string[] { left, right, "", ansiMark });
                             }
                             else
                             {
                                 cTableListUnicode.Add(new string[] { "#", g2.uniCode, g1.uniCode, "" });
-                                cTableListAnsi.Add(new string[] { left, lan1, "", right });
+                                cTableListAnsi.Add(new string[] { left, ansiMark, "", right });
                             }
                         }
                     }

@@ -26,7 +26,7 @@ namespace NikoshConverter
             // is shown outside a batch and logged in errlog.
             try
             {
-                string curr0 = "", curr1 = "";
+                string carried_prefix = "", carried_postfix = "";
                 Aspose.Words.Document docsource = null;
                 try {
                     docsource = new Aspose.Words.Document(inputfile);
@@ -45,7 +45,7 @@ namespace NikoshConverter
                 // SaveDocument reads the document from Globals.Document.
                 Globals.Document = docsource;
                 // This collection is live, so runs inserted by the marking step appear in later
-                // iterations of the third pass; lu skips them.
+                // iterations of the third pass; skip_runs skips them.
                 NodeCollection successlist = docsource.GetChildNodes(NodeType.Run, true, false);
                 status_pbarconv.Minimum = 0;
                 status_pbarconv.Value = 0;
@@ -56,10 +56,9 @@ namespace NikoshConverter
                 // thread.
                 Application.DoEvents();
                 DateTime start = DateTime.Now;
-                // strt always points at the previous run, so a leading postfix sign can be
-                // appended to it. Before the first run it is a new run that is not placed in the
-                // document.
-                Run strt = new Run(docsource);
+                // A leading postfix sign is appended to previous_run. Before the first run it is a
+                // new run that is not placed in the document.
+                Run previous_run = new Run(docsource);
                 String fontname = "";
                                 
                 foreach (Run run1 in successlist)
@@ -68,9 +67,9 @@ namespace NikoshConverter
                         // A prefix sign carried from the previous Bangla run is prepended whatever
                         // this run's font is. It is cleaned with the tables of the font it came
                         // from, because fontname still holds that font.
-                        if (curr0.Trim() != "")
+                        if (carried_prefix.Trim() != "")
                         {
-                            run1.Text = curr0 + run1.Text;
+                            run1.Text = carried_prefix + run1.Text;
                             foreach (string chr in (string[])conversion_table_prefix[fontname])
                             {
                                 string chr1 = chr;
@@ -86,7 +85,7 @@ namespace NikoshConverter
                                 run1.Text = run1.Text.Replace(" " + chr1, chr1);
                                 run1.Text = run1.Text.Replace(chr1 + chr1, chr1);
                             }
-                            curr0 = "";
+                            carried_prefix = "";
                         }
                         if (checkifbanglafont(run1.Font.Name))
                         {
@@ -96,18 +95,18 @@ namespace NikoshConverter
                             // The Trim test guarantees at least one character before Substring.
                             if (run1.Text.Trim() != "" && checkinarray(run1.Text.Substring(run1.Text.Length - 1, 1), (string[])conversion_table_prefix[nm]))
                             {
-                                curr0 = run1.Text.Substring(run1.Text.Length - 1, 1);
+                                carried_prefix = run1.Text.Substring(run1.Text.Length - 1, 1);
                                 run1.Text = run1.Text.Substring(0, run1.Text.Length - 1);
                             }
                             // Tested again because the step above may have emptied the run, for
                             // example a run holding only a prefix sign.
                             if (run1.Text.Trim() != "" && checkinarray(run1.Text.Substring(0, 1), (string[])conversion_table_postfix[nm]))
                             {
-                                curr1 = run1.Text.Substring(0, 1);
+                                carried_postfix = run1.Text.Substring(0, 1);
                                 run1.Text = run1.Text.Substring(1, run1.Text.Length - 1);
                                 // Appended to the previous run, which may be in another font.
-                                strt.Text += curr1;
-                                curr1 = "";
+                                previous_run.Text += carried_postfix;
+                                carried_postfix = "";
                             }
                             foreach (string chr in (string[])conversion_table_prefix[nm])
                             {
@@ -123,60 +122,60 @@ namespace NikoshConverter
                             }
                             
                         }
-                        strt = run1;
+                        previous_run = run1;
                         
                         
                 }
                 
                 
-                curr0 = "";
-                curr1 = "";
+                carried_prefix = "";
+                carried_postfix = "";
                 
                 // The second pass repeats the moves without the clean-up, so a sign that pass one
                 // brought to a run edge is shifted once more.
                 foreach (Run run1 in successlist)
                 {
                     
-                    if (curr0.Trim() != "")
+                    if (carried_prefix.Trim() != "")
                     {
-                        run1.Text = curr0 + run1.Text;
-                        curr0 = "";
+                        run1.Text = carried_prefix + run1.Text;
+                        carried_prefix = "";
                     }
                     if (checkifbanglafont(run1.Font.Name))
                     {
                         string nm = (string)fontnames[run1.Font.Name.ToLower()];
                         if (run1.Text.Trim() != "" && checkinarray(run1.Text.Substring(run1.Text.Length - 1, 1), (string[])conversion_table_prefix[nm]))
                         {
-                            curr0 = run1.Text.Substring(run1.Text.Length - 1, 1);
+                            carried_prefix = run1.Text.Substring(run1.Text.Length - 1, 1);
                             run1.Text = run1.Text.Substring(0, run1.Text.Length - 1);
                         }
                         if (run1.Text.Trim() != "" && checkinarray(run1.Text.Substring(0, 1), (string[])conversion_table_postfix[nm]))
                         {
-                            curr1 = run1.Text.Substring(0, 1);
+                            carried_postfix = run1.Text.Substring(0, 1);
                             run1.Text = run1.Text.Substring(1, run1.Text.Length - 1);
-                            strt.Text += curr1;
-                            curr1 = "";
+                            previous_run.Text += carried_postfix;
+                            carried_postfix = "";
                         }
                         
                     }
-                    strt = run1;
+                    previous_run = run1;
                     
                 }
                 
                 status_txt.Text = "Converting";
                 Application.DoEvents();
-                String fontname_detect = "", d1="", temp="";
-                int lu = 0;
+                String fontname_detect = "", first_char="", temp="";
+                int skip_runs = 0;
                foreach (Run run in successlist)
                {
                     
                      // Skips the runs inserted by the marking step, two per highlighted character.
-                     if (lu > 0)
+                     if (skip_runs > 0)
                     {
-                        lu--;
+                        skip_runs--;
                         continue;
                     }
-                    int yus = 0;
+                    int already_unicode = 0;
                     if (!chk_multi_doc.Checked)
                     {
                         if (checkifbanglafont(run.Font.Name))
@@ -186,20 +185,21 @@ namespace NikoshConverter
                             temp = run.Text.Trim();
                             try
                             {
-                                // When the run is blank, d1 keeps the previous run's first
-                                // character.
+                                // When the run is blank, first_char keeps the previous run's
+                                // first character.
                                 if (temp != "")
                                     if (temp.Length >=1)
-                                        d1 = temp.Substring(0, 1);
-                                Hashtable dd;
-                                dd =(Hashtable)conversion_list_unicode_charmap[nm];
-                                IDictionaryEnumerator enumerator_filter_unicode_catch = dd.GetEnumerator();
+                                        first_char = temp.Substring(0, 1);
+                                Hashtable charmap;
+                                charmap =(Hashtable)conversion_list_unicode_charmap[nm];
+                                IDictionaryEnumerator enumerator_filter_unicode_catch = charmap.GetEnumerator();
                                
                                     
                                         try
                                         {
-                                            // yus becomes 1 when the first visible character
-                                            // equals any value of the font's unicode charmap.
+                                            // already_unicode becomes 1 when the first visible
+                                            // character equals any value of the font's unicode
+                                            // charmap.
                                             // Status 2 is then passed, which skips the
                                             // doubtful-character scan, so such runs are never
                                             // marked.
@@ -207,9 +207,9 @@ namespace NikoshConverter
                                             {
                                                 if (enumerator_filter_unicode_catch.Value != null)
                                                 {
-                                                    if (d1 == enumerator_filter_unicode_catch.Value.ToString())
+                                                    if (first_char == enumerator_filter_unicode_catch.Value.ToString())
                                                     {
-                                                        yus = 1;
+                                                        already_unicode = 1;
                                                     }
                                                 }
                                             }
@@ -220,7 +220,7 @@ namespace NikoshConverter
                                         }
 
                                     
-                                if (yus == 1)
+                                if (already_unicode == 1)
                                 {
                                     
                                    
@@ -248,28 +248,28 @@ namespace NikoshConverter
                                 if (mark == 1&&chk_markdoc.Checked)
                                 {
                                     string temp1 = String.Copy(run.Text);
-                                    int ke = 0, lu1 = 0;
-                                    ke = temp1.IndexOf(find.ToString());
+                                    int found_at = 0, splits = 0;
+                                    found_at = temp1.IndexOf(find.ToString());
                                     Run currun = run;
                                     // Splits the run at each occurrence of find. currun keeps the
                                     // text before it, mrk holds the shaded character, nxt holds
                                     // the rest, and the loop continues on nxt. At the top of each
-                                    // iteration currun.Text equals temp1, so ke indexes both.
+                                    // iteration currun.Text equals temp1, so found_at indexes both.
                                     // Example: "abXcdXe" with find "X" gives "ab", "X", "cd", "X",
-                                    // "e", so lu1 = 2 and four runs are skipped afterwards.
-                                    while (ke != -1)
+                                    // "e", so splits = 2 and four runs are skipped afterwards.
+                                    while (found_at != -1)
                                     {
-                                        temp1 = temp1.Substring(ke+1);
+                                        temp1 = temp1.Substring(found_at+1);
                                         // Clones are taken before the cut so both keep the run's
                                         // formatting; their text is replaced below.
                                         Run mrk =(Run)currun.Clone(true);
                                         Run nxt = (Run)currun.Clone(true);
-                                        currun.Text = currun.Text.Substring(0, ke);
+                                        currun.Text = currun.Text.Substring(0, found_at);
                                         mrk.Text = find.ToString();
                                         mrk.Font.Shading.BackgroundPatternColor =System.Drawing.Color.FromArgb(highlightcolor.color.A, highlightcolor.color.R, highlightcolor.color.G, highlightcolor.color.B);
                                         // The batch combo is used while a batch runs (button
                                         // disabled), the document combo otherwise. The new runs
-                                        // get the font here because lu keeps the loop from
+                                        // get the font here because skip_runs keeps the loop from
                                         // reaching them.
                                         if (!btn_convertbatch.Enabled)
                                         {
@@ -302,16 +302,16 @@ namespace NikoshConverter
                                         nxt.Font.ComplexScript = true;
                                         currun.ParentParagraph.InsertAfter(mrk, currun);
                                         currun.ParentParagraph.InsertAfter(nxt, mrk);
-                                        ke = temp1.IndexOf(find.ToString());
-                                        lu1++;
+                                        found_at = temp1.IndexOf(find.ToString());
+                                        splits++;
                                         currun = nxt;
                                     }
-                                    if (lu1 == 0)
+                                    if (splits == 0)
                                     {
-                                        lu = lu1;
+                                        skip_runs = splits;
                                     }
                                     else
-                                        lu = lu1 * 2;
+                                        skip_runs = splits * 2;
                                     
                                     // Reset so the next run does not inherit the mark.
                                     mark = 0;
@@ -535,14 +535,14 @@ namespace NikoshConverter
                 }
 
                 string currchar,next;
-                string[] outpu = new string[non_uni_text.Length];
+                string[] output_chars = new string[non_uni_text.Length];
                 next=non_uni_text; 
                 for (int i = 0; i < non_uni_text.Length; i++)
                 {
 
                     currchar = non_uni_text[i].ToString();
                     if (next == non_uni_text)
-                        outpu[i] = non_uni_text[i].ToString();
+                        output_chars[i] = non_uni_text[i].ToString();
                     // Spaces, ASCII punctuation, ASCII and Bengali digits and curly quotes are
                     // left as they are.
                     if (charset.Contains(currchar))
@@ -557,20 +557,20 @@ namespace NikoshConverter
                             && currchar != "‘" && currchar != "’" 
                             && currchar != "-" && currchar != "০" && currchar != "১" && currchar != "২" && currchar != "৩" && currchar != "৪" && currchar != "৫" && currchar != "৬" && currchar != "৭" && currchar != "৮" && currchar != "৯")
                         {
-                            string prinl = "";
+                            string mapped = "";
 
                             IDictionaryEnumerator val1 = conv_basic_unicode.GetEnumerator();
 
                             bool match = false;
-                            int flg12 = 0;
+                            int key_found = 0;
                             // Only an exact key match remaps the character; otherwise it is kept.
                             while (val1.MoveNext())
                             {
                                 if (val1.Key.ToString() == currchar)
                                 {
 
-                                    flg12 = 1;
-                                    prinl = currchar.Replace(val1.Key.ToString(), val1.Value.ToString());
+                                    key_found = 1;
+                                    mapped = currchar.Replace(val1.Key.ToString(), val1.Value.ToString());
 
 
                                     IDictionaryEnumerator val = conv_prefix.GetEnumerator();
@@ -589,23 +589,23 @@ namespace NikoshConverter
                                     {
                                         if (i + 1 < non_uni_text.Length)
                                         {
-                                            outpu[i] = non_uni_text[i + 1].ToString();
-                                            outpu[i + 1] = prinl;
+                                            output_chars[i] = non_uni_text[i + 1].ToString();
+                                            output_chars[i + 1] = mapped;
                                             // The next character now stands in slot i, so its
                                             // own pass is skipped and the sign is kept.
                                             i++;
                                         }
                                         else
-                                            outpu[i] = non_uni_text[i].ToString();
+                                            output_chars[i] = non_uni_text[i].ToString();
                                         break;
                                     }
-                                    outpu[i] = prinl;
+                                    output_chars[i] = mapped;
                                     break;
                                 }
                             }
-                            if (flg12 == 0)
+                            if (key_found == 0)
                             {
-                                outpu[i] = currchar;
+                                output_chars[i] = currchar;
                             }
 
                         }
@@ -615,10 +615,10 @@ namespace NikoshConverter
                 }
                 string output = "";
                 // Slots never written stay null and are skipped.
-                for (int i = 0; i < outpu.Length; i++)
+                for (int i = 0; i < output_chars.Length; i++)
                 {
-                    if (outpu[i] != null)
-                        output += outpu[i].ToString();
+                    if (output_chars[i] != null)
+                        output += output_chars[i].ToString();
                 }
                
                 pos = " ";
@@ -627,24 +627,24 @@ namespace NikoshConverter
                 // at the first one. This exclusion list also covers \x0090, Ò and Ó.
                 if (mark == 0)
                 {
-                    string char11;
+                    string outchar;
                     for (int i = 0; i < output.Length; i++)
                     {
-                        char11 = output[i].ToString();
-                        if (charset.Contains(char11))
+                        outchar = output[i].ToString();
+                        if (charset.Contains(outchar))
                         {
-                            if (char11 != "" && char11 != " " && char11 != "," && char11 != "-" && char11 != "/" && char11 != "(" && char11 != ")"
-                                && char11 != ":" && char11 != "\t" && char11 != "." && char11 != "!" && char11 != "#" && char11 != "$"
-                                && char11 != "%" && char11 != "&" && char11 != "'" && char11 != "*" && char11 != "+" && char11 != ";" && char11 != "<" && char11 != "="
-                                && char11 != ">" && char11 != "?" && char11 != "@" && char11 != "[" && char11 != "]" && char11 != "^"
-                                && char11 != "_" && char11 != "`" && char11 != "0"
-                                && char11 != "1" && char11 != "2" && char11 != "3" && char11 != "4" && char11 != "5" && char11 != "6" && char11 != "7" && char11 != "8" && char11 != "9"
-                                && char11 != "‘" && char11 != "’" && char11 != "\x0090" 
-                                && char11 != "-" && !char11.Contains(".")
-                                && char11 != "০" && char11 != "১" && char11 != "২" && char11 != "৩" && char11 != "৪" && char11 != "৫" && char11 != "৬" && char11 != "৭" && char11 != "৮" && char11 != "৯"&&char11!="Ò"&&char11!="Ó")
+                            if (outchar != "" && outchar != " " && outchar != "," && outchar != "-" && outchar != "/" && outchar != "(" && outchar != ")"
+                                && outchar != ":" && outchar != "\t" && outchar != "." && outchar != "!" && outchar != "#" && outchar != "$"
+                                && outchar != "%" && outchar != "&" && outchar != "'" && outchar != "*" && outchar != "+" && outchar != ";" && outchar != "<" && outchar != "="
+                                && outchar != ">" && outchar != "?" && outchar != "@" && outchar != "[" && outchar != "]" && outchar != "^"
+                                && outchar != "_" && outchar != "`" && outchar != "0"
+                                && outchar != "1" && outchar != "2" && outchar != "3" && outchar != "4" && outchar != "5" && outchar != "6" && outchar != "7" && outchar != "8" && outchar != "9"
+                                && outchar != "‘" && outchar != "’" && outchar != "\x0090" 
+                                && outchar != "-" && !outchar.Contains(".")
+                                && outchar != "০" && outchar != "১" && outchar != "২" && outchar != "৩" && outchar != "৪" && outchar != "৫" && outchar != "৬" && outchar != "৭" && outchar != "৮" && outchar != "৯"&&outchar!="Ò"&&outchar!="Ó")
                             {
                                 len = output.Length - position;
-                                find = char11;
+                                find = outchar;
                                 mark = 1;
                             }
                         }

@@ -306,19 +306,19 @@ namespace NikoshConverter
                 string command = "SHOW DATABASES";
 
                 MySqlCommand dbcmd = new MySqlCommand(command, conn);
-                MySqlDataReader readrrr = dbcmd.ExecuteReader();
+                MySqlDataReader reader = dbcmd.ExecuteReader();
 
                 cmbmysqldb.Items.Clear();
 
-                while (readrrr.Read())
+                while (reader.Read())
                 {
-                    if (!readrrr.IsDBNull(0))
+                    if (!reader.IsDBNull(0))
                     {
-                        cmbmysqldb.Items.Add(readrrr.GetValue(0));
+                        cmbmysqldb.Items.Add(reader.GetValue(0));
                     }
                 }
 
-                readrrr.Close();
+                reader.Close();
 
                 MessageBox.Show("Connection Successful. Select source database from the drop down.");
             }
@@ -364,7 +364,7 @@ namespace NikoshConverter
                 {
                     if (!reader2.IsDBNull(0))
                     {
-                        System.Collections.Hashtable fieldtest = new System.Collections.Hashtable();
+                        System.Collections.Hashtable fieldnull = new System.Collections.Hashtable();
 
                         TreeNode node = tree_mysql.Nodes.Add((string)reader2.GetValue(0));
 
@@ -378,26 +378,26 @@ namespace NikoshConverter
 
                             // SHOW COLUMNS returns Field, Type, Null, Key, Default and Extra in
                             // that order; index 4, Default, is not read.
-                            string hold1 = reader3.GetString(0);
-                            string hold2 = reader3.GetString(1);
+                            string column = reader3.GetString(0);
+                            string type = reader3.GetString(1);
 
-                            string hold3 = reader3.GetString(2);
-                            string hold4 = reader3.GetString(3);
+                            string nullable = reader3.GetString(2);
+                            string key = reader3.GetString(3);
 
-                            string hold5 = reader3.GetString(5);
+                            string extra = reader3.GetString(5);
 
                             // Key columns (PRI or MUL) are never listed for conversion, nor are
                             // columns whose type fails isvalidmysqltype. A column keyed UNI is
                             // still listed.
-                            if (!(hold4.Equals("PRI") || hold4.Equals("MUL")) && isvalidmysqltype(hold2))
+                            if (!(key.Equals("PRI") || key.Equals("MUL")) && isvalidmysqltype(type))
                             {
-                                node.Nodes.Add(hold1);
-                                fieldtest.Add(hold1,hold3);
+                                node.Nodes.Add(column);
+                                fieldnull.Add(column,nullable);
                             }
 
                         }
 
-                        tablefieldnull.Add((string)reader2.GetValue(0), fieldtest);
+                        tablefieldnull.Add((string)reader2.GetValue(0), fieldnull);
 
                         reader3.Close();
                     }
@@ -535,12 +535,12 @@ namespace NikoshConverter
                             // Nullability is carried over from what SHOW COLUMNS reported.
                             string command = "ALTER TABLE " + quote_mysql(root.Text) + " CHANGE " + quote_mysql(root.Nodes[fld].Text) + " " + quote_mysql(root.Nodes[fld].Text) + " longtext character set utf8 collate utf8_general_ci NOT NULL";
 
-                            System.Collections.Hashtable fieldtest = new System.Collections.Hashtable();
-                            fieldtest = (Hashtable)tablefieldnull[root.Text];
+                            System.Collections.Hashtable fieldnull = new System.Collections.Hashtable();
+                            fieldnull = (Hashtable)tablefieldnull[root.Text];
 
                             // tablefieldnull holds "YES" or "NO" from the Null column of SHOW
                             // COLUMNS. Anything other than "YES" gives NOT NULL.
-                            if ((string)fieldtest[root.Nodes[fld].Text] == "YES")
+                            if ((string)fieldnull[root.Nodes[fld].Text] == "YES")
                             {
                                 command = "ALTER TABLE " + quote_mysql(root.Text) + " CHANGE " + quote_mysql(root.Nodes[fld].Text) + " " + quote_mysql(root.Nodes[fld].Text) + " longtext character set utf8 collate utf8_general_ci NULL";
                             }

@@ -300,15 +300,15 @@ namespace NikoshConverter
 					// shapes the type checks above already handled. A portion converted there
 					// already carries new_fontid, so it is converted again here only if
 					// checkifbanglafont accepts the output font.
-					for (int ph = 0; ph < slide.Shapes.Count; ph++)
+					for (int shape_pos = 0; shape_pos < slide.Shapes.Count; shape_pos++)
 					{
-						Shape textholder = slide.Shapes[ph];
-						if(!textholder.IsTextHolder)
+						Shape shape = slide.Shapes[shape_pos];
+						if(!shape.IsTextHolder)
 						{
 							// Not every shape carries a text frame.
-							if(textholder.TextFrame!=null) 
+							if(shape.TextFrame!=null) 
 							{
-								foreach (Aspose.Slides.Paragraph paragraph in textholder.TextFrame.Paragraphs)
+								foreach (Aspose.Slides.Paragraph paragraph in shape.TextFrame.Paragraphs)
 								{
 									foreach (Portion portion in paragraph.Portions)
 									{
@@ -543,11 +543,11 @@ namespace NikoshConverter
 
 						if(pos!=-1)
 						{
-							string sPath = sFilePath.Substring(pos,sFilePath.Length-pos);
+							string extension = sFilePath.Substring(pos,sFilePath.Length-pos);
 
 							// The match is exact and case-sensitive, so ".DOC" and ".pptx" are not
 							// added. The same file can be added more than once.
-							if(sPath==".doc" || sPath==".docx" || sPath==".xls" || sPath==".xlsx" || sPath==".ppt")
+							if(extension==".doc" || extension==".docx" || extension==".xls" || extension==".xlsx" || extension==".ppt")
 							{
 								listBoxBatchMultipleFile.Items.Add(sFilePath);
 							}
@@ -1021,9 +1021,9 @@ namespace NikoshConverter
 
 						if(pos!=-1)
 						{
-							string sPath = sFileOrDir.Substring(pos,sFileOrDir.Length-pos);
+							string extension = sFileOrDir.Substring(pos,sFileOrDir.Length-pos);
 
-							if(sPath==".doc" || sPath==".docx" || sPath==".xls" || sPath==".xlsx" || sPath==".ppt")
+							if(extension==".doc" || extension==".docx" || extension==".xls" || extension==".xlsx" || extension==".ppt")
 							{
 								listBoxBatchMultipleFile.Items.Add(sFileOrDir);
 							}

@@ -206,7 +206,7 @@ namespace NikoshConverter
         private System.Windows.Forms.CheckBox chk_multi_doc;
         private System.Windows.Forms.CheckBox chk_opendoc;
         private System.Windows.Forms.CheckBox chk_markdoc;
-        private System.Windows.Forms.TabControl grp_fontselectmysql;
+        private System.Windows.Forms.TabControl tabControl1;
         private System.Windows.Forms.TabPage tabPage6;
         private System.Windows.Forms.GroupBox grp_inputdb;
         private System.Windows.Forms.TextBox txt_mdbpath;
@@ -275,7 +275,7 @@ namespace NikoshConverter
             this.cmbFontName.SelectedIndex = 1;
             // The tab is removed from the tab control rather than hidden, so it cannot be reached
             // at run time.
-            grp_fontselectmysql.TabPages.Remove(tabPage4);
+            tabControl1.TabPages.Remove(tabPage4);
 
             if (sp1 != null)
                     sp1.Dispose();
@@ -362,8 +362,8 @@ namespace NikoshConverter
                     Hashtable hashHolderPrefix = new Hashtable();
                     Hashtable hashHolderPostfix = new Hashtable();
 
-                    Hashtable hashHolderAnsi_Map_KnightArray = new Hashtable();
-                    Hashtable hashHolderUnicode_Map_KnightArray = new Hashtable();
+                    Hashtable hashHolderAnsi_Map_Combination = new Hashtable();
+                    Hashtable hashHolderUnicode_Map_Combination = new Hashtable();
 
                     Hashtable hashHolderAnsi_Map_Charmap = new Hashtable();
                     Hashtable hashHolderUnicode_Map_Charmap = new Hashtable();
@@ -379,7 +379,7 @@ namespace NikoshConverter
 
                     // Fills four lookups in one read: ansi and unicode maps, and their charmap
                     // counterparts.
-                    ctbl.getCombination(hashHolderAnsi_Map_KnightArray, hashHolderUnicode_Map_KnightArray, hashHolderAnsi_Map_Charmap, hashHolderUnicode_Map_Charmap,str_tblname);
+                    ctbl.getCombination(hashHolderAnsi_Map_Combination, hashHolderUnicode_Map_Combination, hashHolderAnsi_Map_Charmap, hashHolderUnicode_Map_Charmap,str_tblname);
 
                     //save tables.
                     conversion_table_prefix.Add(str_tblname.ToString().ToLower(), (string[])prefixlist.ToArray(typeof(string)));
@@ -389,7 +389,7 @@ namespace NikoshConverter
                     TimeSpan rtime1 = DateTime.Now - a1start;
 					at1 = rtime1.TotalMilliseconds;
                     //ansi keys sorted by length
-                    ArrayList listOfAnsi_vs_Map = new ArrayList(hashHolderAnsi_Map_KnightArray.Keys);
+                    ArrayList listOfAnsi_vs_Map = new ArrayList(hashHolderAnsi_Map_Combination.Keys);
 
                     IComparer c1 = new LengthCompSorter();
                     // The key list is sorted once here at load time using LengthCompSorter's
@@ -397,8 +397,8 @@ namespace NikoshConverter
                     listOfAnsi_vs_Map.Sort(c1);
 
                     //store conversion map 
-                    conversion_list_ansi.Add(str_tblname.ToString().ToLower(), hashHolderAnsi_Map_KnightArray);
-                    conversion_list_unicode.Add(str_tblname.ToString().ToLower(), hashHolderUnicode_Map_KnightArray);
+                    conversion_list_ansi.Add(str_tblname.ToString().ToLower(), hashHolderAnsi_Map_Combination);
+                    conversion_list_unicode.Add(str_tblname.ToString().ToLower(), hashHolderUnicode_Map_Combination);
 
                     conversion_list_ansi_charmap.Add(str_tblname.ToString().ToLower(), hashHolderAnsi_Map_Charmap);
                     conversion_list_unicode_charmap.Add(str_tblname.ToString().ToLower(), hashHolderUnicode_Map_Charmap);

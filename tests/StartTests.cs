@@ -23,7 +23,7 @@ namespace NikoshConverter.Tests
                 Assert.Equal(new object[] { "TonnyBanglaMJ", "SutonnyMJ", "ChandrabatiMJ" }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<object>(fonts.Items)));
                 Assert.Equal("SutonnyMJ", fonts.Text);
                 Assert.Equal(3, app.Get<ComboBox>("cmbFontNamedb").Items.Count);
-                Assert.Equal(6, app.Get<TabControl>("grp_fontselectmysql").TabPages.Count);
+                Assert.Equal(6, app.Get<TabControl>("tabControl1").TabPages.Count);
             });
         }
 
