@@ -17,16 +17,13 @@ namespace NikoshConverter
         private DataTable dt;
         private DataRow _row1;
         private DataView _dataView;
-        private DataRow row;
         
         string str = string.Empty;
-        string st = string.Empty;
-        string ansiMark = string.Empty, lan2 = string.Empty;
+        string ansiMark = string.Empty;
         string str1;
         string pos;
-        string cat , cat1;
-        string str2, sCharuni, sCharbj;
-        string[] split = null;
+        string cat;
+        string sCharuni, sCharbj;
         string spchar;
         string uCode1, uCode2, uCode3, nuCodeLeft , nuCode1 , nuCode2 , nuCodeRight , uniCode , nonUnicode;
         string type, left, right;
@@ -41,12 +38,9 @@ namespace NikoshConverter
         ArrayList groupList_base = new ArrayList();
         ArrayList groupList_charecter_map = new ArrayList();
 
-        ArrayList cTableLista = new ArrayList();
         ArrayList cTableListAnsi = new ArrayList();
         ArrayList cTableListUnicode = new ArrayList();
         DTBAppLib dtbApp;
-        DataTable _dtbl = new DataTable();
-        int i = 0;
 
 
         public cls_combination_tbl()
@@ -55,8 +49,6 @@ namespace NikoshConverter
            
         }
 
-        List<string> conversion_table_bijoy_u = new List<string>();
-        
         /// <summary>
         /// Fills the four caller-owned tables for font. After a full run, each ANSI base key maps
         /// to one list in conversion_table_ansi and one list of the same length in
@@ -66,7 +58,6 @@ namespace NikoshConverter
         {
             try
             {
-                i++;
                 // The caller's tables are emptied first. A failure later leaves them partly
                 // rebuilt instead of holding the previous font's data.
                 conversion_table_ansi.Clear();
@@ -76,15 +67,12 @@ namespace NikoshConverter
                 conversion_table_unicode_basic.Clear();
 
                 groupList_charecter_map.Clear();
-                cTableLista.Clear();
 
-                DateTime startTimeTop = DateTime.Now; double first = 0;
                 _uTable = dtbApp.getUnicodeTable(font);
 
                 #region mod&sm only
                 groupList_modifier_all.Clear();
 
-                DateTime startTime000 = DateTime.Now; double second = 0;
                 foreach (DataRow r in dtbApp.getModifiersUnicode(font).Rows)
                 {
                     groupList_modifier_all.Add(new GroupList(r["charunicode"].ToString().Trim(), r["charansi"].ToString().Trim()));
@@ -96,8 +84,6 @@ namespace NikoshConverter
                     groupList_charecter_map.Add(new string[] { r["charunicode"].ToString().Trim(), r["charansi"].ToString().Trim()});
                 }
 
-                TimeSpan tim000 = DateTime.Now - startTime000;
-                second = tim000.TotalMilliseconds;
                 #endregion
 
                 groupList_modifier_only.Clear();
@@ -148,9 +134,6 @@ namespace NikoshConverter
                 sCharuni = _row1["charunicode"].ToString();
                 sCharbj = _row1["charansi"].ToString();
 
-                var timeSpan = DateTime.Now - startTimeTop;
-                first = timeSpan.TotalMilliseconds;
-
                 #region work
                 cTableListUnicode.Clear();
                 cTableListAnsi.Clear();
@@ -179,8 +162,8 @@ namespace NikoshConverter
                                 // two characters are kept. A single character goes to the right.
                                 if (pos.Equals("L"))
                                 {
-                                    left = g2.nonUnicode.ToString();
-                                    ansiMark = g1.nonUnicode.ToString();
+                                    left = g2.nonUnicode;
+                                    ansiMark = g1.nonUnicode;
                                 }
                                 else
                                 {
@@ -189,13 +172,13 @@ namespace NikoshConverter
                                     if (g2.nonUnicode.Length > 1)
                                     {
                                         left = g2.nonUnicode.Substring(0, 1);
-                                        ansiMark = g1.nonUnicode.ToString();
+                                        ansiMark = g1.nonUnicode;
                                         right = g2.nonUnicode.Substring(1, 1);
                                     }
                                     else
                                     {
-                                        right = g2.nonUnicode.ToString();
-                                        ansiMark = g1.nonUnicode.ToString();
+                                        right = g2.nonUnicode;
+                                        ansiMark = g1.nonUnicode;
                                     }
                                 }
                                 
@@ -238,21 +221,21 @@ namespace NikoshConverter
 
                         if (pos.Equals("L"))
                         {
-                            left = g2.nonUnicode.ToString();
-                            ansiMark = g1.nonUnicode.ToString();
+                            left = g2.nonUnicode;
+                            ansiMark = g1.nonUnicode;
                         }
                         else
                         {
                             if (g2.nonUnicode.Length > 1)
                             {
                                 left = g2.nonUnicode.Substring(0, 1);
-                                ansiMark = g1.nonUnicode.ToString();
+                                ansiMark = g1.nonUnicode;
                                 right = g2.nonUnicode.Substring(1, 1);
                             }
                             else
                             {
-                                right = g2.nonUnicode.ToString();
-                                ansiMark = g1.nonUnicode.ToString();
+                                right = g2.nonUnicode;
+                                ansiMark = g1.nonUnicode;
                             }
                         }
                         if (right.Equals(""))
@@ -290,21 +273,21 @@ namespace NikoshConverter
 
                         if (pos.Equals("L"))
                         {
-                            left = g2.nonUnicode.ToString();
-                            ansiMark = g1.nonUnicode.ToString();
+                            left = g2.nonUnicode;
+                            ansiMark = g1.nonUnicode;
                         }
                         else
                         {
                             if (g2.nonUnicode.Length > 1)
                             {
                                 left = g2.nonUnicode.Substring(0, 1);
-                                ansiMark = g1.nonUnicode.ToString();
+                                ansiMark = g1.nonUnicode;
                                 right = g2.nonUnicode.Substring(1, 1);
                             }
                             else
                             {
-                                right = g2.nonUnicode.ToString();
-                                ansiMark = g1.nonUnicode.ToString();
+                                right = g2.nonUnicode;
+                                ansiMark = g1.nonUnicode;
                             }
                         }
                         // Empty slots still keep four fields, because the expansion loops read
@@ -338,7 +321,7 @@ namespace NikoshConverter
                     pos = getPosition(g1.uniCode);
                     if (pos.Equals("L"))
                     {
-                        left = g1.nonUnicode.ToString();
+                        left = g1.nonUnicode;
                     }
                     else
                     {
@@ -349,7 +332,7 @@ namespace NikoshConverter
                         }
                         else
                         {
-                            right = g1.nonUnicode.ToString();
+                            right = g1.nonUnicode;
                         }
                     }
                     // ansiMark stays empty here, so the only variation is where sCharbj sits relative
@@ -420,21 +403,21 @@ namespace NikoshConverter
                             pos = getPosition(g2.uniCode);
                             if (pos.Equals("L"))
                             {
-                                left = g2.nonUnicode.ToString();
-                                ansiMark = g1.nonUnicode.ToString();
+                                left = g2.nonUnicode;
+                                ansiMark = g1.nonUnicode;
                             }
                             else
                             {
                                 if (g2.nonUnicode.Length > 1)
                                 {
                                     left = g2.nonUnicode.Substring(0, 1);
-                                    ansiMark = g1.nonUnicode.ToString();
+                                    ansiMark = g1.nonUnicode;
                                     right = g2.nonUnicode.Substring(1, 1);
                                 }
                                 else
                                 {
-                                    right = g2.nonUnicode.ToString();
-                                    ansiMark = g1.nonUnicode.ToString();
+                                    right = g2.nonUnicode;
+                                    ansiMark = g1.nonUnicode;
                                 }
                             }
 
@@ -493,7 +476,7 @@ namespace NikoshConverter
                         pos = getPosition(g1.uniCode);
                         if (pos.Equals("L"))
                         {
-                            left = g1.nonUnicode.ToString();
+                            left = g1.nonUnicode;
                         }
                         else
                         {
@@ -504,7 +487,7 @@ namespace NikoshConverter
                             }
                             else
                             {
-                                right = g1.nonUnicode.ToString();
+                                right = g1.nonUnicode;
                             }
                         }
                     }
@@ -522,28 +505,16 @@ namespace NikoshConverter
                 cTableListUnicode.Add(new string[] { "#", "", "", "" });
                 cTableListAnsi.Add(new string[] { "", "", "", "" });
                 
-                str2 = "+";
-                char[] splitChar = str2.ToCharArray();
-
-                DateTime startTime01 = DateTime.Now;
-                int sh = 0, sh1 = 0, sh2 = 0, sh3 = 0, sh4 = 0;
-
-                long add = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
-                DateTime ad = DateTime.Now;
-
                 List<string> lstTemp1 = new List<string>();
                 List<string> lstTemp2 = new List<string>();
-                double uniTime = 0, ansiTime = 0;
-                var uniStart = DateTime.Now;
 
                 Hashtable conversion_table_ansi_short = new Hashtable();
-                Hashtable conversion_table_unicode_short = new Hashtable();
 
                 foreach (var temp in groupList_base) //base loop
                 {
                     string[] ss1 = (string[])temp;
-                    uniBase = ss1[0].ToString();
-                    ansiBase = ss1[1].ToString();
+                    uniBase = ss1[0];
+                    ansiBase = ss1[1];
                     // Hashtable.Add throws on a repeated ANSI base. The catch below then passes the
                     // failure on to the caller.
                     conversion_table_ansi_short.Add(ansiBase, uniBase);
@@ -552,8 +523,8 @@ namespace NikoshConverter
                 foreach (var temp in groupList_charecter_map) //charecter map
                 {
                     string[] ss1 = (string[])temp;
-                    uniBase = ss1[0].ToString();
-                    ansiBase = ss1[1].ToString();
+                    uniBase = ss1[0];
+                    ansiBase = ss1[1];
                     // conversion_table_ansi_basic maps each ANSI glyph to itself and serves as a
                     // lookup set. A repeated glyph makes Add throw here or on the next line.
                     conversion_table_ansi_basic.Add(ansiBase, ansiBase);
@@ -568,10 +539,10 @@ namespace NikoshConverter
                     for (int j = 0; j < cTableListAnsi.Count; j++)
                     {
                         string[] ss2 = (string[])cTableListAnsi[j];
-                        nuCodeLeft = ss2[0].ToString();
-                        nuCode1 = ss2[1].ToString();
-                        nuCode2 = ss2[2].ToString();
-                        nuCodeRight = ss2[3].ToString();
+                        nuCodeLeft = ss2[0];
+                        nuCode1 = ss2[1];
+                        nuCode2 = ss2[2];
+                        nuCodeRight = ss2[3];
 
                         // An empty left slot starts the ANSI string with the base. Otherwise the
                         // left glyph comes first. With base "k" and row {"e", "r", "", "a"} the
@@ -601,10 +572,10 @@ namespace NikoshConverter
                     for (int j = 0; j < cTableListUnicode.Count; j++)
                     {
                         string[] ss2 = (string[])cTableListUnicode[j];
-                        spchar = ss2[0].ToString();
-                        uCode1 = ss2[1].ToString();
-                        uCode2 = ss2[2].ToString();
-                        uCode3 = ss2[3].ToString();
+                        spchar = ss2[0];
+                        uCode1 = ss2[1];
+                        uCode2 = ss2[2];
+                        uCode3 = ss2[3];
                         // A "*" row puts its first mark before the base letter, and a "#" row puts
                         // the base first. With base U, row {"*", S, M, ""} gives S+U+M and row
                         // {"#", S, M, ""} gives U+S+M.
@@ -624,9 +595,6 @@ namespace NikoshConverter
                     conversion_table_unicode.Add(enumerateD2.Key.ToString(), lnU);
                 }
                 
-                var timeSpan000 = DateTime.Now - uniStart;
-                ansiTime = timeSpan000.TotalMilliseconds;
-
                 #region bijoy
                 foreach (GroupList g in groupList_symbol)
                 {
@@ -651,13 +619,6 @@ namespace NikoshConverter
                 // Any failure goes on to the caller, which shows it and keeps none of this font's
                 // incomplete tables.
                 throw;
-            }
-            try
-            {
-                conversion_table_bijoy_u.Clear();
-            }
-            catch (Exception ex)
-            {
             }
         }
 
@@ -747,8 +708,8 @@ namespace NikoshConverter
         }
 
         /// <summary>
-        /// The eight fields are joined with "+", the same character as splitChar in getCombination.
-        /// A field that itself contains "+" cannot be split back into the same fields.
+        /// The eight fields are joined with "+". A field that itself contains "+" cannot be split
+        /// back into the same fields.
         /// </summary>
         protected string GetAdd(string type, string u1, string u2, string u3, string left, string a1, string a2, string right)
         {

@@ -260,7 +260,6 @@ namespace NikoshConverter
             // table load starts.
             Application.DoEvents();
 
-            SplashScreen sp1 = splash;
             // This must run before cmbFontName.SelectedIndex is set below, because the font combos
             // are filled here and not in the designer.
             load_all_values2();
@@ -277,8 +276,8 @@ namespace NikoshConverter
             // at run time.
             tabControl1.TabPages.Remove(tabPage4);
 
-            if (sp1 != null)
-                    sp1.Dispose();
+            if (splash != null)
+                    splash.Dispose();
         }
 
         /// <summary>
@@ -301,15 +300,6 @@ namespace NikoshConverter
         private void load_all_values2()
         {
             autosavename = "";
-            //get start moment of the app launch
-            double add = 0;
-            double at1 = 0;
-            double at2 = 0;
-
-            DateTime appStart = DateTime.Now;
-
-            List<string> ListofPrefix = new List<string>();
-            List<string> ListofPostFix = new List<string>();
 
             cls_combination_tbl ctbl = new cls_combination_tbl();
 
@@ -340,12 +330,6 @@ namespace NikoshConverter
                 // in case make Add throw outside the try.
                 tablemaps.Add(r["Mapfont"].ToString().ToLower(), r["Mapfont"].ToString().ToLower());
             }
-
-            string delimiter = "+";
-            char[] split = delimiter.ToCharArray();
-            string[] data = null;
-
-            DateTime readstart = DateTime.Now;
 
             // Hashtable enumeration order is not defined, so tables are loaded in no fixed order.
             // Each table is read independently of the others.
@@ -382,12 +366,9 @@ namespace NikoshConverter
                     ctbl.getCombination(hashHolderAnsi_Map_Combination, hashHolderUnicode_Map_Combination, hashHolderAnsi_Map_Charmap, hashHolderUnicode_Map_Charmap,str_tblname);
 
                     //save tables.
-                    conversion_table_prefix.Add(str_tblname.ToString().ToLower(), (string[])prefixlist.ToArray(typeof(string)));
-                    conversion_table_postfix.Add(str_tblname.ToString().ToLower(), (string[])postfixlist.ToArray(typeof(string)));
+                    conversion_table_prefix.Add(str_tblname.ToLower(), (string[])prefixlist.ToArray(typeof(string)));
+                    conversion_table_postfix.Add(str_tblname.ToLower(), (string[])postfixlist.ToArray(typeof(string)));
 
-                    DateTime a1start = DateTime.Now;
-                    TimeSpan rtime1 = DateTime.Now - a1start;
-					at1 = rtime1.TotalMilliseconds;
                     //ansi keys sorted by length
                     ArrayList listOfAnsi_vs_Map = new ArrayList(hashHolderAnsi_Map_Combination.Keys);
 
@@ -397,18 +378,18 @@ namespace NikoshConverter
                     listOfAnsi_vs_Map.Sort(c1);
 
                     //store conversion map 
-                    conversion_list_ansi.Add(str_tblname.ToString().ToLower(), hashHolderAnsi_Map_Combination);
-                    conversion_list_unicode.Add(str_tblname.ToString().ToLower(), hashHolderUnicode_Map_Combination);
+                    conversion_list_ansi.Add(str_tblname.ToLower(), hashHolderAnsi_Map_Combination);
+                    conversion_list_unicode.Add(str_tblname.ToLower(), hashHolderUnicode_Map_Combination);
 
-                    conversion_list_ansi_charmap.Add(str_tblname.ToString().ToLower(), hashHolderAnsi_Map_Charmap);
-                    conversion_list_unicode_charmap.Add(str_tblname.ToString().ToLower(), hashHolderUnicode_Map_Charmap);
+                    conversion_list_ansi_charmap.Add(str_tblname.ToLower(), hashHolderAnsi_Map_Charmap);
+                    conversion_list_unicode_charmap.Add(str_tblname.ToLower(), hashHolderUnicode_Map_Charmap);
 
                     //store prefix and postfix positions
-                    conversion_list_prefix.Add(str_tblname.ToString().ToLower(), hashHolderPrefix);
-                    conversion_list_postfix.Add(str_tblname.ToString().ToLower(), hashHolderPostfix);
+                    conversion_list_prefix.Add(str_tblname.ToLower(), hashHolderPrefix);
+                    conversion_list_postfix.Add(str_tblname.ToLower(), hashHolderPostfix);
 
                     //find occurances
-                    conversion_find_occurance.Add(str_tblname.ToString().ToLower(), listOfAnsi_vs_Map);
+                    conversion_find_occurance.Add(str_tblname.ToLower(), listOfAnsi_vs_Map);
                     #endregion
 
                 }
@@ -417,12 +398,6 @@ namespace NikoshConverter
                     MessageBox.Show("Error during font table reading. " + ex.Message);
                 }
             }
-
-            TimeSpan readtime = DateTime.Now - readstart;
-            at2 = readtime.TotalMilliseconds;
-
-            TimeSpan atime = DateTime.Now - appStart;
-            add = atime.TotalMilliseconds;
         }
 
         //handle highlight color change
@@ -436,7 +411,7 @@ namespace NikoshConverter
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -459,7 +434,7 @@ namespace NikoshConverter
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -510,7 +485,7 @@ namespace NikoshConverter
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
             // This is reached after a normal run and after an error shown by the catch, but not
             // after the early return.
@@ -548,7 +523,7 @@ namespace NikoshConverter
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -568,7 +543,7 @@ namespace NikoshConverter
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
         }
 
