@@ -98,7 +98,7 @@ namespace NikoshConverter
                string FilePath = Directory.GetCurrentDirectory() + "\\eLog.txt";
                FileStream fs = new FileStream(FilePath, FileMode.Create, FileAccess.Write);
                StreamWriter strw = new StreamWriter(fs);
-               strw.Write(ex.Message.ToString());
+               strw.Write(ex.Message);
                strw.Flush();
                strw.Close();
                return null;
@@ -127,7 +127,7 @@ namespace NikoshConverter
                string FilePath = Directory.GetCurrentDirectory() + "\\eLog.txt";
                FileStream fs = new FileStream(FilePath, FileMode.Create, FileAccess.Write);
                StreamWriter strw = new StreamWriter(fs);
-               strw.Write(ex.Message.ToString());
+               strw.Write(ex.Message);
                strw.Flush();
                strw.Close();
                return null;
@@ -157,7 +157,7 @@ namespace NikoshConverter
                string FilePath = Directory.GetCurrentDirectory() + "\\eLog.txt";
                FileStream fs = new FileStream(FilePath, FileMode.Create, FileAccess.Write);
                StreamWriter strw = new StreamWriter(fs);
-               strw.Write(ex.Message.ToString());
+               strw.Write(ex.Message);
                strw.Flush();
                strw.Close();
                return null;
@@ -188,7 +188,7 @@ namespace NikoshConverter
                string FilePath = Directory.GetCurrentDirectory() + "\\eLog.txt";
                FileStream fs = new FileStream(FilePath, FileMode.Create, FileAccess.Write);
                StreamWriter strw = new StreamWriter(fs);
-               strw.Write(ex.Message.ToString());
+               strw.Write(ex.Message);
                strw.Flush();
                strw.Close();
                return null;
@@ -218,7 +218,7 @@ namespace NikoshConverter
                string FilePath = Directory.GetCurrentDirectory() + "\\eLog.txt";
                FileStream fs = new FileStream(FilePath, FileMode.Create, FileAccess.Write);
                StreamWriter strw = new StreamWriter(fs);
-               strw.Write(ex.Message.ToString());
+               strw.Write(ex.Message);
                strw.Flush();
                strw.Close();
                return null;
@@ -247,7 +247,7 @@ namespace NikoshConverter
                string FilePath = Directory.GetCurrentDirectory() + "\\eLog.txt";
                FileStream fs = new FileStream(FilePath, FileMode.Create, FileAccess.Write);
                StreamWriter strw = new StreamWriter(fs);
-               strw.Write(ex.Message.ToString());
+               strw.Write(ex.Message);
                strw.Flush();
                strw.Close();
                return null;
@@ -277,7 +277,7 @@ namespace NikoshConverter
                string FilePath = Directory.GetCurrentDirectory() + "\\eLog.txt";
                FileStream fs = new FileStream(FilePath, FileMode.Create, FileAccess.Write);
                StreamWriter strw = new StreamWriter(fs);
-               strw.Write(ex.Message.ToString());
+               strw.Write(ex.Message);
                strw.Flush();
                strw.Close();
                return null;
@@ -304,7 +304,7 @@ namespace NikoshConverter
                string FilePath = Directory.GetCurrentDirectory() + "\\eLog.txt";
                FileStream fs = new FileStream(FilePath, FileMode.Create, FileAccess.Write);
                StreamWriter strw = new StreamWriter(fs);
-               strw.Write(ex.Message.ToString());
+               strw.Write(ex.Message);
                strw.Flush();
                strw.Close();
                return null;
@@ -333,7 +333,7 @@ namespace NikoshConverter
                string FilePath = Directory.GetCurrentDirectory() + "\\eLog.txt";
                FileStream fs = new FileStream(FilePath, FileMode.Create, FileAccess.Write);
                StreamWriter strw = new StreamWriter(fs);
-               strw.Write(ex.Message.ToString());
+               strw.Write(ex.Message);
                strw.Flush();
                strw.Close();
                return null;
@@ -360,7 +360,7 @@ namespace NikoshConverter
                string FilePath = Directory.GetCurrentDirectory() + "\\eLog.txt";
                FileStream fs = new FileStream(FilePath, FileMode.Create, FileAccess.Write);
                StreamWriter strw = new StreamWriter(fs);
-               strw.Write(ex.Message.ToString());
+               strw.Write(ex.Message);
                strw.Flush();
                strw.Close();
                return null;
@@ -388,7 +388,7 @@ namespace NikoshConverter
                string FilePath = Directory.GetCurrentDirectory() + "\\eLog.txt";
                FileStream fs = new FileStream(FilePath, FileMode.Create, FileAccess.Write);
                StreamWriter strw = new StreamWriter(fs);
-               strw.Write(ex.Message.ToString());
+               strw.Write(ex.Message);
                strw.Flush();
                strw.Close();
                return null;
@@ -417,7 +417,7 @@ namespace NikoshConverter
                string FilePath = Directory.GetCurrentDirectory() + "\\eLog.txt";
                FileStream fs = new FileStream(FilePath, FileMode.Create, FileAccess.Write);
                StreamWriter strw = new StreamWriter(fs);
-               strw.Write(ex.Message.ToString());
+               strw.Write(ex.Message);
                strw.Flush();
                strw.Close();
                return null;
@@ -446,7 +446,7 @@ namespace NikoshConverter
                string FilePath = Directory.GetCurrentDirectory() + "\\eLog.txt";
                FileStream fs = new FileStream(FilePath, FileMode.Create, FileAccess.Write);
                StreamWriter strw = new StreamWriter(fs);
-               strw.Write(ex.Message.ToString());
+               strw.Write(ex.Message);
                strw.Flush();
                strw.Close();
                return null;
@@ -474,7 +474,7 @@ namespace NikoshConverter
                string FilePath = Directory.GetCurrentDirectory() + "\\eLog.txt";
                FileStream fs = new FileStream(FilePath, FileMode.Create, FileAccess.Write);
                StreamWriter strw = new StreamWriter(fs);
-               strw.Write(ex.Message.ToString());
+               strw.Write(ex.Message);
                strw.Flush();
                strw.Close();
                return null;
@@ -502,7 +502,7 @@ namespace NikoshConverter
                string FilePath = Directory.GetCurrentDirectory() + "\\eLog.txt";
                FileStream fs = new FileStream(FilePath, FileMode.Create, FileAccess.Write);
                StreamWriter strw = new StreamWriter(fs);
-               strw.Write(ex.Message.ToString());
+               strw.Write(ex.Message);
                strw.Flush();
                strw.Close();
                return null;

@@ -51,7 +51,7 @@ namespace NikoshConverter
                 string FilePath = Directory.GetCurrentDirectory() + "\\eLog.txt";
                 FileStream fs = new FileStream(FilePath, FileMode.Create, FileAccess.Write);
                 StreamWriter strw = new StreamWriter(fs);
-                strw.Write(ex.Message.ToString());
+                strw.Write(ex.Message);
                 strw.Flush();
                 strw.Close();
                 return null;
@@ -94,7 +94,7 @@ namespace NikoshConverter
                 string FilePath = Directory.GetCurrentDirectory() + "\\eLog.txt";
                 FileStream fs = new FileStream(FilePath, FileMode.Create, FileAccess.Write);
                 StreamWriter strw = new StreamWriter(fs);
-                strw.Write(ex.Message.ToString());
+                strw.Write(ex.Message);
                 strw.Flush();
                 strw.Close();
                 return null;

@@ -72,18 +72,16 @@ namespace NikoshConverter
                             run1.Text = carried_prefix + run1.Text;
                             foreach (string chr in (string[])conversion_table_prefix[fontname])
                             {
-                                string chr1 = chr;
                                 // Replace makes one non-overlapping sweep. One space after the
                                 // sign is removed and a doubled sign collapses, but three in a row
                                 // become two ("kkk" gives "kk").
-                                run1.Text = run1.Text.Replace(chr1 + " ", chr1);
-                                run1.Text = run1.Text.Replace(chr1 + chr1, chr1);
+                                run1.Text = run1.Text.Replace(chr + " ", chr);
+                                run1.Text = run1.Text.Replace(chr + chr, chr);
                             }
                             foreach (string chr in (string[])conversion_table_postfix[fontname])
                             {
-                                string chr1 = chr;
-                                run1.Text = run1.Text.Replace(" " + chr1, chr1);
-                                run1.Text = run1.Text.Replace(chr1 + chr1, chr1);
+                                run1.Text = run1.Text.Replace(" " + chr, chr);
+                                run1.Text = run1.Text.Replace(chr + chr, chr);
                             }
                             carried_prefix = "";
                         }
@@ -110,15 +108,13 @@ namespace NikoshConverter
                             }
                             foreach (string chr in (string[])conversion_table_prefix[nm])
                             {
-                                string chr1 = chr;
-                                run1.Text = run1.Text.Replace(chr1 + " ", chr1);
-                                run1.Text = run1.Text.Replace(chr1 + chr1, chr1);
+                                run1.Text = run1.Text.Replace(chr + " ", chr);
+                                run1.Text = run1.Text.Replace(chr + chr, chr);
                             }
                             foreach (string chr in (string[])conversion_table_postfix[nm])
                             {
-                                string chr1 = chr;
-                                run1.Text = run1.Text.Replace(" " + chr1, chr1);
-                                run1.Text = run1.Text.Replace(chr1 + chr1, chr1);
+                                run1.Text = run1.Text.Replace(" " + chr, chr);
+                                run1.Text = run1.Text.Replace(chr + chr, chr);
                             }
                             
                         }
@@ -190,8 +186,7 @@ namespace NikoshConverter
                                 if (temp != "")
                                     if (temp.Length >=1)
                                         first_char = temp.Substring(0, 1);
-                                Hashtable charmap;
-                                charmap =(Hashtable)conversion_list_unicode_charmap[nm];
+                                Hashtable charmap = (Hashtable)conversion_list_unicode_charmap[nm];
                                 IDictionaryEnumerator enumerator_filter_unicode_catch = charmap.GetEnumerator();
                                
                                     
@@ -247,9 +242,9 @@ namespace NikoshConverter
                                 // for this run.
                                 if (mark == 1&&chk_markdoc.Checked)
                                 {
-                                    string temp1 = String.Copy(run.Text);
+                                    string temp1 = run.Text;
                                     int found_at = 0, splits = 0;
-                                    found_at = temp1.IndexOf(find.ToString());
+                                    found_at = temp1.IndexOf(find);
                                     Run currun = run;
                                     // Splits the run at each occurrence of find. currun keeps the
                                     // text before it, mrk holds the shaded character, nxt holds
@@ -265,7 +260,7 @@ namespace NikoshConverter
                                         Run mrk =(Run)currun.Clone(true);
                                         Run nxt = (Run)currun.Clone(true);
                                         currun.Text = currun.Text.Substring(0, found_at);
-                                        mrk.Text = find.ToString();
+                                        mrk.Text = find;
                                         mrk.Font.Shading.BackgroundPatternColor =System.Drawing.Color.FromArgb(highlightcolor.color.A, highlightcolor.color.R, highlightcolor.color.G, highlightcolor.color.B);
                                         // The batch combo is used while a batch runs (button
                                         // disabled), the document combo otherwise. The new runs
@@ -302,7 +297,7 @@ namespace NikoshConverter
                                         nxt.Font.ComplexScript = true;
                                         currun.ParentParagraph.InsertAfter(mrk, currun);
                                         currun.ParentParagraph.InsertAfter(nxt, mrk);
-                                        found_at = temp1.IndexOf(find.ToString());
+                                        found_at = temp1.IndexOf(find);
                                         splits++;
                                         currun = nxt;
                                     }
@@ -332,7 +327,7 @@ namespace NikoshConverter
                             }
                             catch (Exception ef)
                             {
-                                MessageBox.Show(ef.Message.ToString());
+                                MessageBox.Show(ef.Message);
                             }
                         }
                     }
@@ -484,12 +479,9 @@ namespace NikoshConverter
         /// </summary>
         private string convert_to_bangla(String non_uni_text, ArrayList conv_array_list)
         {
-            string seper = "+";
-            char[] delim = seper.ToCharArray();
-            string[] val = null;
             foreach (object str in conv_array_list)
             {
-                val = str.ToString().Split(delim);
+                string[] val = str.ToString().Split('+');
                 non_uni_text = non_uni_text.Replace(val[0], val[1]);
             }
             
@@ -534,15 +526,13 @@ namespace NikoshConverter
                     }
                 }
 
-                string currchar,next;
+                string currchar;
                 string[] output_chars = new string[non_uni_text.Length];
-                next=non_uni_text; 
                 for (int i = 0; i < non_uni_text.Length; i++)
                 {
 
                     currchar = non_uni_text[i].ToString();
-                    if (next == non_uni_text)
-                        output_chars[i] = non_uni_text[i].ToString();
+                    output_chars[i] = non_uni_text[i].ToString();
                     // Spaces, ASCII punctuation, ASCII and Bengali digits and curly quotes are
                     // left as they are.
                     if (charset.Contains(currchar))
@@ -578,7 +568,7 @@ namespace NikoshConverter
                                     {
                                         // Prefix membership is a substring test against the keys
                                         // of conv_prefix.
-                                        match = val.Key.ToString().Contains(currchar.ToString());
+                                        match = val.Key.ToString().Contains(currchar);
                                         if (match)
                                         {
                                             break;
@@ -618,7 +608,7 @@ namespace NikoshConverter
                 for (int i = 0; i < output_chars.Length; i++)
                 {
                     if (output_chars[i] != null)
-                        output += output_chars[i].ToString();
+                        output += output_chars[i];
                 }
                
                 pos = " ";
@@ -668,15 +658,6 @@ namespace NikoshConverter
         /// </summary>
         private string convert_to_bangla(String non_uni_text, List<string> conv_array_list_ansi, List<string> conv_array_list_unicode)
         {
-            Hashtable hs_test = (Hashtable)conversion_find_occurance.Clone();
-            IDictionaryEnumerator hs_enum = conversion_find_occurance.GetEnumerator();
-            while (hs_enum.MoveNext())
-            {
-                if (non_uni_text.Contains(hs_enum.Key.ToString()))
-                {
-                    hs_test[hs_enum.Key.ToString()] = 1;
-                }
-            }
             for (int i = 0; i < conv_array_list_ansi.Count; i++)
             {
                 non_uni_text = non_uni_text.Replace(conv_array_list_ansi[i], conv_array_list_unicode[i]);
@@ -760,10 +741,7 @@ namespace NikoshConverter
                 {
                     if (lineval.Trim() != "")
                     {
-                        string seper = " ";
-                        char[] delim = seper.ToCharArray();
-                        string[] val = null;
-                        val = lineval.Split(delim);
+                        string[] val = lineval.Split(' ');
                         fontnames[val[0].Trim()] = val[1].Trim();
                     }
                     lineval = file.ReadLine();
@@ -798,9 +776,7 @@ namespace NikoshConverter
                 {
                     if (lineval.Trim() != "")
                     {
-                        string seper = " ";
-                        char[] delim = seper.ToCharArray();
-                        string[] val = lineval.Split(delim);
+                        string[] val = lineval.Split(' ');
                         fontnames[val[0].Trim()] = value;
                     }
                     lineval = file.ReadLine();
@@ -833,10 +809,7 @@ namespace NikoshConverter
                 {
                     if (lineval.Trim() != "")
                     {
-                        string seper = " ";
-                        char[] delim = seper.ToCharArray();
-                        string[] val = null;
-                        val = lineval.Split(delim);
+                        string[] val = lineval.Split(' ');
                         conv_list.Add(val[0].Trim() + "+" + val[1].Trim());
                     }
                     lineval = file.ReadLine();
@@ -871,10 +844,7 @@ namespace NikoshConverter
                 {
                     if (lineval.Trim() != "")
                     {
-                        string seper = " ";
-                        char[] delim = seper.ToCharArray();
-                        string[] val = null;
-                        val = lineval.Split(delim);
+                        string[] val = lineval.Split(' ');
                         conv_list.Add(val[0].Trim());
                     }
                     lineval = file.ReadLine();

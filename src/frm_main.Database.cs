@@ -19,7 +19,7 @@ namespace NikoshConverter
     {
         private void btn_convertaccess_Click(object sender, EventArgs e)
         {
-            OleDbConnection conn = default(OleDbConnection);
+            OleDbConnection conn = null;
             try
             {
                 btn_convertaccess.Enabled = false;
@@ -94,7 +94,6 @@ namespace NikoshConverter
                     }
                 }
 
-                int started_conversion = 0;
                 int table_i = 1;
 
                 for (int tablec = 0; tablec < tree_db.Nodes.Count; tablec++)
@@ -102,7 +101,6 @@ namespace NikoshConverter
                     TreeNode root = tree_db.Nodes[tablec];
 
                     bool convert = false;
-                    started_conversion += 1;
 
                     for (int fld = 0; fld < root.Nodes.Count; fld++)
                     {
@@ -150,7 +148,6 @@ namespace NikoshConverter
                         if (table_inst.PrimaryKey.Length == 0)
                         {
                             // readd fill
-                            dbData = null;
                             dbData = new DataSet(root.Text);
 
                             // The command builder can only generate UPDATE statements for a table
@@ -516,7 +513,6 @@ namespace NikoshConverter
                     }
                 }
 
-                int started_conversion = 0;
                 int table_i = 1;
 
                 for (int tablec = 0; tablec < tree_mysql.Nodes.Count; tablec++)
@@ -524,7 +520,6 @@ namespace NikoshConverter
                     TreeNode root = tree_mysql.Nodes[tablec];
 
                     bool convert = false;
-                    started_conversion += 1;
 
                     for (int fld = 0; fld < root.Nodes.Count; fld++)
                     {
@@ -535,8 +530,7 @@ namespace NikoshConverter
                             // Nullability is carried over from what SHOW COLUMNS reported.
                             string command = "ALTER TABLE " + quote_mysql(root.Text) + " CHANGE " + quote_mysql(root.Nodes[fld].Text) + " " + quote_mysql(root.Nodes[fld].Text) + " longtext character set utf8 collate utf8_general_ci NOT NULL";
 
-                            System.Collections.Hashtable fieldnull = new System.Collections.Hashtable();
-                            fieldnull = (Hashtable)tablefieldnull[root.Text];
+                            Hashtable fieldnull = (Hashtable)tablefieldnull[root.Text];
 
                             // tablefieldnull holds "YES" or "NO" from the Null column of SHOW
                             // COLUMNS. Anything other than "YES" gives NOT NULL.
@@ -583,7 +577,6 @@ namespace NikoshConverter
                         if (table_inst.PrimaryKey.Length == 0)
                         {
                             // readd fill
-                            dbData = null;
                             dbData = new DataSet(root.Text);
 
                             // The temporary key is added only when the table has no primary key,
@@ -705,7 +698,7 @@ namespace NikoshConverter
             }
             catch (Exception er)
             {
-                MessageBox.Show(er.Message.ToString());
+                MessageBox.Show(er.Message);
             }
         }
 
@@ -722,7 +715,7 @@ namespace NikoshConverter
             }
             catch (Exception er)
             {
-                MessageBox.Show(er.Message.ToString());
+                MessageBox.Show(er.Message);
             }
         }
 
@@ -756,7 +749,7 @@ namespace NikoshConverter
             }
             catch (Exception er)
             {
-                MessageBox.Show(er.Message.ToString());
+                MessageBox.Show(er.Message);
             }
         }
 
@@ -771,7 +764,7 @@ namespace NikoshConverter
             }
             catch (Exception er)
             {
-                MessageBox.Show(er.Message.ToString());
+                MessageBox.Show(er.Message);
             }
         }
 
@@ -805,7 +798,7 @@ namespace NikoshConverter
             }
             catch (Exception er)
             {
-                MessageBox.Show(er.Message.ToString());
+                MessageBox.Show(er.Message);
             }
         }
 
@@ -820,7 +813,7 @@ namespace NikoshConverter
             }
             catch (Exception er)
             {
-                MessageBox.Show(er.Message.ToString());
+                MessageBox.Show(er.Message);
             }
         }
 
@@ -845,7 +838,7 @@ namespace NikoshConverter
             }
             catch (Exception er)
             {
-                MessageBox.Show(er.Message.ToString());
+                MessageBox.Show(er.Message);
             }
         }
 
@@ -860,7 +853,7 @@ namespace NikoshConverter
             }
             catch (Exception er)
             {
-                MessageBox.Show(er.Message.ToString());
+                MessageBox.Show(er.Message);
             }
         }
 
@@ -886,8 +879,7 @@ namespace NikoshConverter
 
                         if (extension == ".mdb" || extension == ".mdbx")
                         {
-                            string fullmdbpath = path;
-                            txt_mdbpath.Text = fullmdbpath;
+                            txt_mdbpath.Text = path;
                         }
                     }
                 }
@@ -895,7 +887,7 @@ namespace NikoshConverter
             }
             catch (Exception er)
             {
-                MessageBox.Show(er.Message.ToString());
+                MessageBox.Show(er.Message);
             }
         }
 
@@ -910,7 +902,7 @@ namespace NikoshConverter
             }
             catch (Exception er)
             {
-                MessageBox.Show(er.Message.ToString());
+                MessageBox.Show(er.Message);
             }
         }
         #endregion

@@ -105,10 +105,7 @@ namespace NikoshConverter
 								{
 									string current_fontname = (string) fontnames[presentation.Fonts[portion.FontIndex].FontName.ToLower()];
 									
-									string new_text = "";
-									
-
-									new_text = convert_to_bangla(portion.Text,
+									string new_text = convert_to_bangla(portion.Text,
 										(Hashtable) conversion_list_ansi[current_fontname],
 										(Hashtable) conversion_list_unicode[current_fontname],
 										(Hashtable) conversion_list_ansi_charmap[current_fontname],
@@ -152,10 +149,7 @@ namespace NikoshConverter
 											{
 												string current_fontname = (string) fontnames[presentation.Fonts[portion.FontIndex].FontName.ToLower()];
 												
-												string new_text = "";
-												
-
-												new_text = convert_to_bangla(portion.Text,
+												string new_text = convert_to_bangla(portion.Text,
 													(Hashtable) conversion_list_ansi[current_fontname],
 													(Hashtable) conversion_list_unicode[current_fontname],
 													(Hashtable) conversion_list_ansi_charmap[current_fontname],
@@ -187,10 +181,7 @@ namespace NikoshConverter
 									{
 										string current_fontname = (string) fontnames[presentation.Fonts[portion.FontIndex].FontName.ToLower()];
 										
-										string new_text = "";
-										
-
-										new_text = convert_to_bangla(portion.Text,
+										string new_text = convert_to_bangla(portion.Text,
 											(Hashtable) conversion_list_ansi[current_fontname],
 											(Hashtable) conversion_list_unicode[current_fontname],
 											(Hashtable) conversion_list_ansi_charmap[current_fontname],
@@ -220,10 +211,7 @@ namespace NikoshConverter
 									{
 										string current_fontname = (string) fontnames[presentation.Fonts[portion.FontIndex].FontName.ToLower()];
 										
-										string new_text = "";
-										
-
-										new_text = convert_to_bangla(portion.Text,
+										string new_text = convert_to_bangla(portion.Text,
 											(Hashtable) conversion_list_ansi[current_fontname],
 											(Hashtable) conversion_list_unicode[current_fontname],
 											(Hashtable) conversion_list_ansi_charmap[current_fontname],
@@ -259,10 +247,7 @@ namespace NikoshConverter
 											{
 												string current_fontname = (string)fontnames[presentation.Fonts[portion.FontIndex].FontName.ToLower()];
 
-												string new_text = "";
-
-
-												new_text = convert_to_bangla(portion.Text,
+												string new_text = convert_to_bangla(portion.Text,
 													(Hashtable)conversion_list_ansi[current_fontname],
 													(Hashtable)conversion_list_unicode[current_fontname],
 													(Hashtable)conversion_list_ansi_charmap[current_fontname],
@@ -316,10 +301,7 @@ namespace NikoshConverter
 										{
 											string current_fontname = (string) fontnames[presentation.Fonts[portion.FontIndex].FontName.ToLower()];
 											
-											string new_text = "";
-											
-
-											new_text = convert_to_bangla(portion.Text,
+											string new_text = convert_to_bangla(portion.Text,
 												(Hashtable) conversion_list_ansi[current_fontname],
 												(Hashtable) conversion_list_unicode[current_fontname],
 												(Hashtable) conversion_list_ansi_charmap[current_fontname],
@@ -373,7 +355,7 @@ namespace NikoshConverter
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -491,7 +473,7 @@ namespace NikoshConverter
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -534,22 +516,20 @@ namespace NikoshConverter
 				{
 					foreach (string fname in opnfiledlg.FileNames)
 					{
-						string sFilePath = fname;
-
 						// The extension is everything after the last dot in the whole path:
 						// "a.b.docx" gives ".docx". "C:\my.dir\file" gives ".dir\file" and is
 						// rejected.
-						int pos = sFilePath.LastIndexOf(".");
+						int pos = fname.LastIndexOf(".");
 
 						if(pos!=-1)
 						{
-							string extension = sFilePath.Substring(pos,sFilePath.Length-pos);
+							string extension = fname.Substring(pos,fname.Length-pos);
 
 							// The match is exact and case-sensitive, so ".DOC" and ".pptx" are not
 							// added. The same file can be added more than once.
 							if(extension==".doc" || extension==".docx" || extension==".xls" || extension==".xlsx" || extension==".ppt")
 							{
-								listBoxBatchMultipleFile.Items.Add(sFilePath);
+								listBoxBatchMultipleFile.Items.Add(fname);
 							}
 						}
 					}
@@ -557,7 +537,7 @@ namespace NikoshConverter
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -644,7 +624,7 @@ namespace NikoshConverter
 			{
 				btn_convertbatch.Enabled = true;
 				autosavename = "";
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 			tmr_clearstat.Enabled = true;
 		}
@@ -672,7 +652,7 @@ namespace NikoshConverter
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -721,9 +701,7 @@ namespace NikoshConverter
 					// then throw ArgumentNullException, which reaches the catch below.
 					string current_fontname = (string) fontnames[cmbFontName.Text.ToLower()];
 				
-					string finaloutputtext = "";
-					
-					finaloutputtext = convert_to_bangla(txtTextUniIn.Text,
+					string finaloutputtext = convert_to_bangla(txtTextUniIn.Text,
 													(Hashtable) conversion_list_ansi[current_fontname],
 													(Hashtable) conversion_list_unicode[current_fontname],
 													(Hashtable) conversion_list_ansi_charmap[current_fontname],
@@ -756,7 +734,7 @@ namespace NikoshConverter
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 
 			// The status-clearing timer starts in both modes, even after an error.
@@ -803,9 +781,7 @@ namespace NikoshConverter
 					{
 						string current_fontname = (string) fontnames[cmbFontName.Text.ToLower()];
 				
-						string finaloutputtext = "";
-					
-						finaloutputtext = convert_to_bangla(line,
+						string finaloutputtext = convert_to_bangla(line,
 														(Hashtable) conversion_list_ansi[current_fontname],
 														(Hashtable) conversion_list_unicode[current_fontname],
 														(Hashtable) conversion_list_ansi_charmap[current_fontname],
@@ -849,7 +825,7 @@ namespace NikoshConverter
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -874,7 +850,7 @@ namespace NikoshConverter
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -924,7 +900,7 @@ namespace NikoshConverter
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -948,7 +924,7 @@ namespace NikoshConverter
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 		
@@ -972,7 +948,7 @@ namespace NikoshConverter
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -996,7 +972,7 @@ namespace NikoshConverter
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -1008,9 +984,7 @@ namespace NikoshConverter
 
 				foreach (string sFileOrDir in sFileOrDirArray)
 				{
-					FileAttributes attr = FileAttributes.Directory;
-
-					attr = System.IO.File.GetAttributes(sFileOrDir);
+					FileAttributes attr = System.IO.File.GetAttributes(sFileOrDir);
 
 					// Dropped folders are skipped, not searched. A path that GetAttributes cannot
 					// read throws and stops the remaining items.
@@ -1033,7 +1007,7 @@ namespace NikoshConverter
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -1047,7 +1021,7 @@ namespace NikoshConverter
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -1060,7 +1034,7 @@ namespace NikoshConverter
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -1090,7 +1064,6 @@ namespace NikoshConverter
 					connectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + opnfiledlg.FileName;
 
 					DataRowView drv = null;
-					DataTable dtSchema = null;
 					DataTable dtTable = null;
 					DataView dv = null;
 
@@ -1161,7 +1134,7 @@ namespace NikoshConverter
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 	}
